@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MatQueue : MonoBehaviour
+{
+    public MatQueue ()
+    {
+    }
+
+    public virtual void Start ()
+    {
+        // Render queue 2800 sits just below the transparent range, so this material draws after
+        // opaque geometry.
+        this.renderer.material.renderQueue = 2800;
+    }
+}
