@@ -105,7 +105,7 @@ public static class Scenes
         hud.SpawnPoints = new Transform[3];
         for (int i = 0; i < 3; i++)
         {
-            var point = Obj("Spawn" + i, spawns.transform, 0, 0, 0);
+            var point = Obj("Spawn" + i, spawns.transform, 0, 0, i - 2);
             point.AddComponent<GizmoScript>();
             hud.SpawnPoints[i] = point.transform;
         }

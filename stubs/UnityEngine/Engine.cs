@@ -40,6 +40,12 @@ namespace UnityEngine
             return root.transform;
         }
 
+        /// <summary>The first live component of a type, for the host.</summary>
+        public static T Find<T>() where T : Component
+        {
+            return GameObject.all.Where(g => !g.destroyed).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        }
+
         public static void Press(KeyCode k) { Input.held.Add(k); }
         public static void Release(KeyCode k) { Input.held.Remove(k); }
         public static void SetAxis(string name, float v) { Input.axes[name] = v; }
