@@ -1,0 +1,148 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WorldTests
+{
+    public static Transform Part(Component root, string name)
+    {
+        return root.GetComponentsInChildren(typeof(Transform)).Cast<Transform>().First(t => t.name == name);
+    }
+
+    /// <summary>The messages a striking arrow sends, in its order.</summary>
+    public static void Hit(Component animal, string part, float damage)
+    {
+        Transform p = Part(animal, part), arrow = new GameObject("arrow").transform;
+        p.SendMessageUpwards("ArrowAdd", new[] { arrow, p }, SendMessageOptions.DontRequireReceiver);
+        p.SendMessageUpwards("ArrowVel", Vector3.forward, SendMessageOptions.DontRequireReceiver);
+        p.SendMessageUpwards("BeenHit", damage, SendMessageOptions.DontRequireReceiver);
+    }
+
+    [Fact]
+    public void AnimalsWanderFleeWhenHitAndDieIntoARagdoll()
+    {
+        var game = Game.InLevel();
+        var gooba = Game.Get<GoobaBrain>();
+        var start = gooba.transform.position;
+        game.Run(2);
+        Assert.True(Vector3.Distance(start, gooba.transform.position) > 0.5f);
+        Hit(gooba, "Leg", 1);
+        Assert.Equal(0.5f, gooba.HitPoints);
+        Assert.True(gooba.animation.IsPlaying("Running"));
+        Hit(gooba, "Body", 1);
+        game.Run(0.1f);
+        Assert.False(gooba);
+        Assert.NotNull(GameObject.Find("GoobaRagdoll"));
+    }
+
+    [Fact]
+    public void BurningCarcassHurtsThePlayerNearItAndZonesSetAnimalsAlight()
+    {
+        var game = Game.InLevel();
+        var eup = Game.Get<EupBrain>();
+        eup.FireRange();
+        Hit(eup, "Head", 0.1f);
+        game.Run(0.1f);
+        var carcass = Engine.Find<DeadAnimal>();
+        Assert.True(carcass.OnFire);
+        var hud = Game.Get<HUD>();
+        hud.transform.position = carcass.transform.position - Vector3.forward;
+        game.Run(0.6f);
+        Assert.Equal(90, hud.HungerLevel, 0);
+
+        var gooba = Game.Get<GoobaBrain>();
+        gooba.transform.position = GameObject.Find("FireZone").transform.position;
+        game.Run(0.1f);
+        Assert.True(gooba.Flames.particleSystem.isPlaying);
+        game.Run(5);
+        Assert.Null(GameObject.Find("Sparks"));
+        Assert.NotNull(GameObject.Find("FireZone"));
+    }
+
+    [Fact]
+    public void TravelPointFadesOutAndLoadsTheNextLevel()
+    {
+        var game = Game.InLevel().Run(1);
+        Game.Get<HUD>().transform.rotation = Quaternion.Euler(0, -90, 0);
+        game.Run(0.1f).Tap(KeyCode.Mouse1).Run(0.5f);
+        Assert.True(game.Shows("Rocky Mountains"));
+        game.Run(0.6f);
+        var info = Game.Get<LevelInfo>();
+        Assert.Equal(2, Application.loadedLevel);
+        Assert.Equal("Deep Tree", info.PreviousLevel);
+        var hud = Game.Get<HUD>();
+        Assert.Equal(hud.SpawnPoints[0].position, hud.transform.position);
+
+        var loader = new GameObject("Loader").AddComponent<LoadLevel>();
+        game.Run(Game.Frame);
+        loader.LoadALevel(4);
+        game.Run(Game.Frame);
+        Assert.Equal(4, Application.loadedLevel);
+        Assert.Equal("Main Menu", loader.CurrentLevel);
+        Assert.True(loader);
+    }
+
+    [Fact]
+    public void AmbientSoundCrossfadesClipsAndOneShotsRemoveThemselves()
+    {
+        var game = Game.InLevel();
+        var rnd = Game.Get<RndAudio>();
+        Assert.True(rnd.aud[0].isPlaying && !rnd.aud[1].isPlaying);
+        Assert.Equal(0.8f, GameObject.Find("Music").transform.audio.volume);
+        game.Run(28.3f);
+        Assert.True(rnd.aud[1].isPlaying);
+        Assert.InRange(rnd.aud[0].volume, 0.1f, 0.7f);
+
+        Game.Get<HUD>().HitSound(0);
+        Assert.NotNull(Engine.Find<AudioSpawn>());
+        game.Run(1.1f);
+        Assert.Null(Engine.Find<AudioSpawn>());
+    }
+
+    [Fact]
+    public void ScenePiecesFollowThePlayerAndTheLevelTheyCameFrom()
+    {
+        var game = Game.InLevel();
+        var player = Game.Get<HUD>().transform;
+        Assert.Equal(player.position.y - 5, GameObject.Find("Shadow").transform.position.y, 3);
+        Assert.Equal(2800, GameObject.Find("Water").transform.renderer.material.renderQueue);
+        player.position = GameObject.Find("MeshZone").transform.position;
+        game.Run(0.1f);
+        Assert.True(GameObject.Find("Near").transform.renderer.enabled);
+        Assert.False(GameObject.Find("Far").transform.renderer.enabled);
+        GameObject.Find("Spawn0").SendMessage("OnDrawGizmos", null, SendMessageOptions.RequireReceiver);
+        Assert.Contains(Engine.screen, e => e.kind == "Icon");
+
+        var info = Game.Get<LevelInfo>();
+        info.CurrentLevel = "Rocky Mountains";
+        info.LoadALevel(5);
+        game.Run(0.1f);
+        var cavern = Game.Get<Cavern>();
+        Assert.Equal(new[] { true, true, false, false }, cavern.RMesh.Select(m => m.enabled));
+    }
+
+    [Fact]
+    public void TutorialNamesTheBoundKeysWaitsForTheShotAndEndsWithPlay()
+    {
+        var game = Game.InLevel(play: false);
+        Game.Get<GameOptions>().PlayerKeys[2] = System.Array.IndexOf(Game.Get<MenuScript>().keyCodes, KeyCode.I);
+        game.Click("Tutorial").Run(0.1f);
+        var tutorial = Game.Get<Tutorial>();
+        Assert.True(game.Shows("Move with I, A, S and D."));
+        game.Run(10.1f);
+        Assert.Equal(2, tutorial.TutorialSection);
+        game.Run(10);
+        Assert.Equal(2, tutorial.TutorialSection);
+        game.Hold(KeyCode.Mouse0, 1);
+        Assert.Equal(3, tutorial.TutorialSection);
+
+        tutorial.TutorialSection = 13;
+        game.Run(5.1f);
+        Assert.True(game.Shows("You are ready. Press Escape to open the menu and choose Play."));
+        Game.Get<PlayerEquipment>().Items[0] = 0;
+        game.Tap(KeyCode.Escape).Run(0.6f).Click("Play").Run(1.1f);
+        Assert.Equal("Tutorial", Game.Get<LevelInfo>().PreviousLevel);
+        Assert.False(Game.Get<HUD>().TutorialMode);
+        Assert.Equal(10, Game.Get<PlayerEquipment>().Items[0]);
+    }
+}
