@@ -155,7 +155,7 @@ public static class Scenes
         meloch.AttackAnims = new[] { "Attacking_Bite", "Attacking_LR", "Attacking_UD" };
         foreach (var a in meloch.AttackAnims) meloch.animation.AddClip(new AnimationClip { length = 1.2f }, a);
 
-        var fire = Obj("FireZone", null, -8, 0, 14);
+        var fire = Obj("FireZone", null, -30, 0, 40);
         Sphere<ParticleSystemLookUp>(fire, 2, true).Fire = true;
         fire.AddComponent<ParticleSystem>().Play();
         var sparks = Obj("Sparks", fire.transform);
