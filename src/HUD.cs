@@ -133,11 +133,11 @@ public class HUD : MonoBehaviour
 			Equip.Poisoned = 1;
 			Equip.PoisonedTmeLeft = 0;
 		
-			// Antidote time carried over becomes ImmuneTme. Note that Update counts ImmuneTme
-			// upward to 10, and setLoadLevel stores 10-ImmuneTme.
+			// Antidote time left is carried over. Update counts ImmuneTme upward to 10, so the
+			// time already used is 10 minus what is left.
 			if(Equip.AntidoteTmeLeft >0){
 				Immune = true;
-				ImmuneTme = Equip.AntidoteTmeLeft;
+				ImmuneTme = 10-Equip.AntidoteTmeLeft;
 				Equip.AntidoteTmeLeft = 0;
 			}
 		}
@@ -252,7 +252,7 @@ public class HUD : MonoBehaviour
 			Equip.Poisoned = poisoned;
 			// Example: poisonMax 20 with poisonTme 5 stores 15 seconds of poison left.
 			Equip.PoisonedTmeLeft = poisonMax-poisonTme;
-			Equip.AntidoteTmeLeft = 10-ImmuneTme;
+			if(Immune) Equip.AntidoteTmeLeft = 10-ImmuneTme;
 		
 			EndTime = Time.time;
 			LevelToLoad = lvl;

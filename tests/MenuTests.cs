@@ -83,12 +83,15 @@ public class MenuTests
         game.Click("Play").Run(0.6f);
         hud.Poisoned();
         hud.HungerLevel = 60;
+        hud.Immune = true;
+        hud.ImmuneTme = 4;
         hud.setLoadLevel(2);
         game.Run(1.1f);
         var next = Game.Get<HUD>();
         Assert.Equal(2, Application.loadedLevel);
         Assert.Equal(8, next.poisoned);
         Assert.Equal(60, next.HungerLevel, 0);
+        Assert.InRange(next.ImmuneTme, 4f, 4.5f);
         Assert.False(next.FirstStart);
         Assert.Equal(next.SpawnPoints[0].position, next.transform.position);
         Assert.Equal(1, equip.Poisoned);

@@ -72,6 +72,7 @@ public class WorldTests
         Assert.Equal("Deep Tree", info.PreviousLevel);
         var hud = Game.Get<HUD>();
         Assert.Equal(hud.SpawnPoints[0].position, hud.transform.position);
+        Assert.False(hud.Immune);
 
         var loader = new GameObject("Loader").AddComponent<LoadLevel>();
         game.Run(Game.Frame);
