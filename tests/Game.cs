@@ -42,6 +42,7 @@ public class Game
     public Game Run(float seconds)
     {
         for (int i = 0; i < Math.Round(seconds / Frame); i++) Engine.Step(Frame);
+        Assert.Empty(Engine.errors);
         return this;
     }
 

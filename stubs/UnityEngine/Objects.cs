@@ -151,7 +151,6 @@ namespace UnityEngine
         public ParticleEmitter particleEmitter { get { return Get<ParticleEmitter>(); } }
 
         public void SendMessage(string m) { SendMessage(m, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string m, object v) { SendMessage(m, v, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string m, SendMessageOptions o) { SendMessage(m, null, o); }
         public void SendMessage(string m, object v, SendMessageOptions o) { gameObject.SendMessage(m, v, o); }
         public void SendMessageUpwards(string m, object v, SendMessageOptions o)

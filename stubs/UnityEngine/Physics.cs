@@ -16,9 +16,7 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         public float radius = 0.5f;
-        public Vector3 center = Vector3.zero;
         internal override float Radius { get { return radius; } }
-        internal override Vector3 Center { get { return transform.TransformPoint(center); } }
     }
 
     public class CharacterController : Collider
@@ -58,7 +56,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public bool useGravity = true, isKinematic;
+        public bool isKinematic;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { if (!isKinematic) velocity = velocity + force; }
     }
@@ -66,7 +64,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
         public Rigidbody rigidbody
@@ -93,7 +90,7 @@ namespace UnityEngine
         {
             foreach (var rb in All<Rigidbody>().Where(r => !r.isKinematic))
             {
-                if (rb.useGravity) rb.velocity.y -= 9.81f * dt;
+                rb.velocity.y -= 9.81f * dt;
                 rb.position = rb.position + rb.velocity * dt;
             }
             var cols = All<Collider>().Where(c => c.enabled).ToList();
@@ -124,7 +121,6 @@ namespace UnityEngine
                 float t = -b - (float)System.Math.Sqrt(disc);
                 if (t < 0 || t > distance || t >= best) continue;
                 best = t;
-                hit.distance = t;
                 hit.collider = c;
                 hit.point = c.Center + (origin + dir * t - c.Center).normalized * c.Radius;
             }
