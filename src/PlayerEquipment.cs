@@ -92,7 +92,7 @@ public class PlayerEquipment : MonoBehaviour
 	{
 		Ammo = new int[]{5,5,5};
 		Items = new int[]{10,3,3,3,2,5,0,0,0,4,10};
-		Jars = new UnityScript.Lang.Array(new int[]{0,0},new int[]{1,5},new int[]{2,3},new int[]{3,8});
+		Jars = new UnityScript.Lang.Array(new int[]{0,0},new int[]{0,0},new int[]{1,5},new int[]{2,3},new int[]{3,8});
 		JarAmounts = JarCalc();
 		CurrentLoad = LoadCalc();
 		EquippedAmmo = 0;

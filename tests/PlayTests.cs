@@ -15,13 +15,13 @@ public class PlayTests
         var equip = Game.Get<PlayerEquipment>();
         Assert.Equal(new[] { 8, 5, 7 }, equip.Ammo);
         Assert.Equal(new[] { 7, 1, 1 }, new[] { equip.Items[0], equip.Items[2], equip.Items[3] });
-        Assert.Equal(41, equip.CurrentLoad);
+        Assert.Equal(43, equip.CurrentLoad);
 
         game.Click("Berries").Slider(1, 2).Click("Discard");
         Assert.Equal(3, equip.Items[5]);
         game.Click("Empty").Slider(1, 1).Click("Discard");
-        Assert.Equal(3, equip.Jars.length);
-        Assert.Equal(37, equip.CurrentLoad);
+        Assert.Equal(4, equip.Jars.length);
+        Assert.Equal(39, equip.CurrentLoad);
         Assert.True(game.Click("Help").Run(0.1f).Shows("Requirements"));
     }
 

@@ -8,15 +8,15 @@ public class RuleTests
     {
         new Game();
         var equip = Game.Get<PlayerEquipment>();
-        Assert.Equal(48, equip.LoadCalc());
-        equip.Jars.Add(new[] { 1, 2 });
-        Assert.Equal(4, equip.returnLowestJarAmount(1));
-        Assert.Equal(3 + 5, equip.RemainingJarSpace(1));
-        equip.FillJars(1, 4);
-        Assert.Equal(new[] { 1, 5 }, (int[])equip.Jars[4]);
-        Assert.Equal(new[] { 1, 1 }, (int[])equip.Jars[0]);
-        Assert.Equal(new[] { 0, 11, 3, 8 }, equip.JarAmounts);
         Assert.Equal(50, equip.LoadCalc());
+        equip.Jars.Add(new[] { 1, 2 });
+        Assert.Equal(5, equip.returnLowestJarAmount(1));
+        Assert.Equal(3 + 2 * 5, equip.RemainingJarSpace(1));
+        equip.FillJars(1, 4);
+        Assert.Equal(new[] { 1, 5 }, (int[])equip.Jars[5]);
+        Assert.Equal(new[] { 1, 1 }, (int[])equip.Jars[0]);
+        Assert.Equal(new[] { 1, 11, 3, 8 }, equip.JarAmounts);
+        Assert.Equal(52, equip.LoadCalc());
         Assert.Equal(3, equip.FindJarType("Antidote"));
         Assert.Equal(-1, equip.FindJarType("Wood"));
         Assert.Equal(-1, equip.FindJarType("Empty"));
@@ -36,7 +36,7 @@ public class RuleTests
         game.Slider(1, 4).Slider(4, 1).Click("Create");
         Assert.Equal(1, equip.Ammo[0]);
         Assert.Equal(0, equip.Items[0]);
-        Assert.Equal(5, equip.Jars.length);
+        Assert.Equal(6, equip.Jars.length);
     }
 
     [Fact]
