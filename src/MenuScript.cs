@@ -588,6 +588,7 @@ public class MenuScript : UnityEngine.MonoBehaviour
             this.OptsEtime = UnityEngine.Time.time;
             this.CurrentMenu = "TOC";
             this.Opts.Vol = this.OptsOldVol;
+            this.hud.AmbientAudio.BroadcastMessage("SetVolume", UnityEngine.SendMessageOptions.DontRequireReceiver);
             this.Opts.SFXvol = this.OptsOldSFXvol;
             this.PlayerKeys = this.copyList(this.Opts.PlayerKeys);
         }
@@ -1124,6 +1125,7 @@ public class MenuScript : UnityEngine.MonoBehaviour
             if (UnityEngine.GUILayout.Button("Cancel", this.hud.HUDskin.button))
             {
                 this.Opts.Vol = this.OptsOldVol;
+                this.hud.AmbientAudio.BroadcastMessage("SetVolume", UnityEngine.SendMessageOptions.DontRequireReceiver);
                 this.Opts.SFXvol = this.OptsOldSFXvol;
                 this.ActivateMenu("TOC");
                 this.PlayerKeys = this.copyList(this.Opts.PlayerKeys);

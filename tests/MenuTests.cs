@@ -132,6 +132,7 @@ public class MenuTests
         Assert.Equal(0.2f, GameObject.Find("Music").transform.audio.volume);
         game.Click("Cancel");
         Assert.Equal(0.8f, opts.Vol);
+        Assert.Equal(0.8f, GameObject.Find("Music").transform.audio.volume);
     }
 
     [Fact]
