@@ -140,7 +140,7 @@ public static class Scenes
         container.AddComponent<ContainerPickup>();
 
         var bundleRoot = Obj("Bundle", null, 2, 1.6f, 1);
-        var bundle = StuckArrow("Wooden", 1, 5, bundleRoot.transform);
+        StuckArrow("Wooden", 1, 5, bundleRoot.transform);
 
         var travel = Obj("Path", null, -2.5f, 1.6f, 0, 16);
         Sphere<InteractScript>(travel, 0.5f).HUDtext = "Travel";

@@ -81,4 +81,18 @@ public class Game
         var go = GameObject.Find(name);
         return go == null ? null : (T)go.GetComponent(typeof(T));
     }
+
+    public static Transform Part(Component root, string name)
+    {
+        return root.GetComponentsInChildren(typeof(Transform)).Cast<Transform>().First(t => t.name == name);
+    }
+
+    /// <summary>The messages a striking arrow sends, in its order.</summary>
+    public static void Hit(Component animal, string part, float damage)
+    {
+        Transform p = Part(animal, part), arrow = new GameObject("arrow").transform;
+        p.SendMessageUpwards("ArrowAdd", new[] { arrow, p }, SendMessageOptions.DontRequireReceiver);
+        p.SendMessageUpwards("ArrowVel", Vector3.forward, SendMessageOptions.DontRequireReceiver);
+        p.SendMessageUpwards("BeenHit", damage, SendMessageOptions.DontRequireReceiver);
+    }
 }

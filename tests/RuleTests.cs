@@ -144,11 +144,11 @@ public class RuleTests
     {
         var game = Game.InLevel();
         var brain = (MonoBehaviour)GameObject.Find(name).transform.GetComponent(System.Type.GetType(name + "Brain, Program"));
-        WorldTests.Hit(brain, "Leg", 1);
+        Game.Hit(brain, "Leg", 1);
         Assert.Equal(0.5f, HitPoints(brain));
-        WorldTests.Hit(brain, "Body", 0.25f);
+        Game.Hit(brain, "Body", 0.25f);
         Assert.Equal(0.25f, HitPoints(brain));
-        WorldTests.Hit(brain, "Head", 0.01f);
+        Game.Hit(brain, "Head", 0.01f);
         game.Run(0.1f);
         Assert.False(brain);
         Assert.NotNull(GameObject.Find(name + "Ragdoll"));
@@ -176,7 +176,7 @@ public class RuleTests
         var hud = Game.Get<HUD>();
         var reemen = Game.Get<ReemenBrain>();
         reemen.transform.position = new Vector3(3, 0, 0);
-        WorldTests.Hit(reemen, "Leg", 0.1f);
+        Game.Hit(reemen, "Leg", 0.1f);
         Assert.NotNull(Engine.Find<ReemenToxin>());
         game.Run(1.5f);
         Assert.Equal(8, hud.poisoned);
@@ -186,7 +186,7 @@ public class RuleTests
         float before = hud.HungerLevel;
         var meloch = Game.Get<MelochBrain>();
         meloch.transform.position = new Vector3(0, 0, 3);
-        WorldTests.Hit(meloch, "Leg", 0.1f);
+        Game.Hit(meloch, "Leg", 0.1f);
         game.Run(3);
         Assert.True(hud.HungerLevel < before - 4);
     }

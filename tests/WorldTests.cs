@@ -4,20 +4,6 @@ using Xunit;
 
 public class WorldTests
 {
-    public static Transform Part(Component root, string name)
-    {
-        return root.GetComponentsInChildren(typeof(Transform)).Cast<Transform>().First(t => t.name == name);
-    }
-
-    /// <summary>The messages a striking arrow sends, in its order.</summary>
-    public static void Hit(Component animal, string part, float damage)
-    {
-        Transform p = Part(animal, part), arrow = new GameObject("arrow").transform;
-        p.SendMessageUpwards("ArrowAdd", new[] { arrow, p }, SendMessageOptions.DontRequireReceiver);
-        p.SendMessageUpwards("ArrowVel", Vector3.forward, SendMessageOptions.DontRequireReceiver);
-        p.SendMessageUpwards("BeenHit", damage, SendMessageOptions.DontRequireReceiver);
-    }
-
     [Fact]
     public void AnimalsWanderFleeWhenHitAndDieIntoARagdoll()
     {
@@ -26,10 +12,10 @@ public class WorldTests
         var start = gooba.transform.position;
         game.Run(2);
         Assert.True(Vector3.Distance(start, gooba.transform.position) > 0.5f);
-        Hit(gooba, "Leg", 1);
+        Game.Hit(gooba, "Leg", 1);
         Assert.Equal(0.5f, gooba.HitPoints);
         Assert.True(gooba.animation.IsPlaying("Running"));
-        Hit(gooba, "Body", 1);
+        Game.Hit(gooba, "Body", 1);
         game.Run(0.1f);
         Assert.False(gooba);
         Assert.NotNull(GameObject.Find("GoobaRagdoll"));
@@ -41,7 +27,7 @@ public class WorldTests
         var game = Game.InLevel();
         var eup = Game.Get<EupBrain>();
         eup.FireRange();
-        Hit(eup, "Head", 0.1f);
+        Game.Hit(eup, "Head", 0.1f);
         game.Run(0.1f);
         var carcass = Engine.Find<DeadAnimal>();
         Assert.True(carcass.OnFire);
