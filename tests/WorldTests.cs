@@ -98,7 +98,7 @@ public class WorldTests
         Assert.True(GameObject.Find("Near").transform.renderer.enabled);
         Assert.False(GameObject.Find("Far").transform.renderer.enabled);
         GameObject.Find("Spawn0").SendMessage("OnDrawGizmos", null, SendMessageOptions.RequireReceiver);
-        Assert.Contains(Engine.screen, e => e.kind == "Icon");
+        Assert.Contains(Engine.screen, e => e.text.StartsWith("SoulSurvivor_icon.png (0.00, 0.00, -2.00)"));
 
         var info = Game.Get<LevelInfo>();
         info.CurrentLevel = "Rocky Mountains";
