@@ -16,7 +16,6 @@ public static class Start
         Screen.resolutions = new[] { Res(800, 600), Res(1024, 768), Res(1280, 720), Res(1920, 1080) };
         Scenes.Register();
         Application.LoadLevel(0);
-        int level = -1;
         string line = "wait 0.02";
         do
         {
@@ -34,8 +33,11 @@ public static class Start
                 case "slider": Engine.SetSlider(int.Parse(words[1]), Number(words[2])); break;
                 case "click":
                     int n = 1;
-                    if (!Engine.screen.Any(e => e.text == rest) && words.Length > 2 && int.TryParse(words.Last(), out n))
+                    if (!Engine.screen.Any(e => e.text == rest) && words.Length > 2 && int.TryParse(words.Last(), out int k))
+                    {
+                        n = k;
                         rest = string.Join(" ", words.Skip(1).SkipLast(1));
+                    }
                     Engine.Click(rest.Trim('"'), n);
                     break;
                 case "show": foreach (var e in Engine.screen) Console.WriteLine(e); frames = 0; break;
@@ -43,13 +45,9 @@ public static class Start
             }
             for (int i = 0; i < frames && !Engine.quit; i++)
             {
-                Engine.Step(Frame);
+                bool loaded = Engine.Step(Frame);
                 if (words[0] == "tap") Engine.Release(Key(rest));
-                if (Application.loadedLevel != level)
-                {
-                    level = Application.loadedLevel;
-                    Console.WriteLine("level " + level + " loaded: " + Scenes.Levels[level]);
-                }
+                if (loaded) Console.WriteLine("level " + Application.loadedLevel + " loaded: " + Scenes.Levels[Application.loadedLevel]);
             }
             if (Engine.quit) { Console.WriteLine("game quit"); return; }
         } while ((line = Console.ReadLine()) != null);

@@ -97,7 +97,6 @@ public class WorldTests
         game.Run(0.1f);
         Assert.True(GameObject.Find("Near").transform.renderer.enabled);
         Assert.False(GameObject.Find("Far").transform.renderer.enabled);
-        GameObject.Find("Spawn0").SendMessage("OnDrawGizmos", null, SendMessageOptions.RequireReceiver);
         Assert.Contains(Engine.screen, e => e.text.StartsWith("SoulSurvivor_icon.png (0.00, 0.00, -2.00)"));
 
         var info = Game.Get<LevelInfo>();

@@ -58,7 +58,8 @@ namespace UnityEngine
             return GameObject.all.Where(g => !g.destroyed).ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList());
         }
 
-        public static void Step(float dt)
+        /// <summary>One frame; true when a level loaded at its end.</summary>
+        public static bool Step(float dt)
         {
             Time.deltaTime = dt;
             Time.time += dt;
@@ -75,6 +76,7 @@ namespace UnityEngine
             CallAll("Update");
             GUI.BeginFrame();
             CallAll("OnGUI");
+            CallAll("OnDrawGizmos");
             GUI.EndFrame();
             foreach (var c in GameObject.all.Where(g => !g.destroyed).ToList().SelectMany(g => g.components.ToList())) c.Tick(dt);
             foreach (var o in pendingDestroy.ToList()) DestroyNow(o);
@@ -87,7 +89,9 @@ namespace UnityEngine
                 Application.loadedLevel = level;
                 scenes[level]();
                 AwakePending();
+                return true;
             }
+            return false;
         }
 
         static void AwakePending()
