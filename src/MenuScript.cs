@@ -1084,6 +1084,7 @@ public class MenuScript : UnityEngine.MonoBehaviour
                 if (UnityEngine.GUILayout.Button("Default", this.hud.HUDskin.button))
                 {
                     this.Opts.Vol = 0.8f;
+                    this.hud.AmbientAudio.BroadcastMessage("SetVolume", UnityEngine.SendMessageOptions.DontRequireReceiver);
                     this.Opts.SFXvol = 1f;
                 }
             }

@@ -39,8 +39,8 @@ public class Tutorial : MonoBehaviour
 			case 10: return "Animals flee when hit; fire and poison keep hurting them.";
 			case 11: return "Press Escape to open the menu and choose Inventory.";
 			case 12: return "The inventory shows your quiver, your jars and your satchel.";
-			case 13: return "Use the sliders to craft arrows and jars, then choose Create.";
-			default: return "You are ready. Press Escape to open the menu and choose Play.";
+			case 13: return "Use the sliders to plan arrows and jars; Create makes them once this part is done.";
+			default: return "You are ready. Choose Menu, then Play.";
 		}
 	}
 	

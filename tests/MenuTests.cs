@@ -130,7 +130,9 @@ public class MenuTests
         var opts = Game.Get<GameOptions>();
         Assert.Equal(0.2f, opts.Vol);
         Assert.Equal(0.2f, GameObject.Find("Music").transform.audio.volume);
-        game.Click("Cancel");
+        game.Click("Default");
+        Assert.Equal(0.8f, GameObject.Find("Music").transform.audio.volume);
+        game.Slider(1, 0.2f).Click("Cancel");
         Assert.Equal(0.8f, opts.Vol);
         Assert.Equal(0.8f, GameObject.Find("Music").transform.audio.volume);
     }

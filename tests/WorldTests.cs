@@ -122,11 +122,11 @@ public class WorldTests
         game.Hold(KeyCode.Mouse0, 1);
         Assert.Equal(3, tutorial.TutorialSection);
 
-        tutorial.TutorialSection = 13;
-        game.Run(5.1f);
-        Assert.True(game.Shows("You are ready. Press Escape to open the menu and choose Play."));
+        tutorial.TutorialSection = 11;
+        game.Tap(KeyCode.Escape).Run(0.6f).Click("Inventory").Run(11.1f);
+        Assert.True(game.Shows("You are ready. Choose Menu, then Play."));
         Game.Get<PlayerEquipment>().Items[0] = 0;
-        game.Tap(KeyCode.Escape).Run(0.6f).Click("Play").Run(1.1f);
+        game.Click("Menu").Run(0.6f).Click("Play").Run(1.1f);
         Assert.Equal("Tutorial", Game.Get<LevelInfo>().PreviousLevel);
         Assert.False(Game.Get<HUD>().TutorialMode);
         Assert.Equal(10, Game.Get<PlayerEquipment>().Items[0]);
