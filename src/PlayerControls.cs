@@ -51,9 +51,13 @@ private KeyCode Key(int i){
 
 public void Update () {
 	// Escape cannot be bound: it closes a container, or opens and closes the menu. The menu of the
-	// first start stays until Play or Tutorial is chosen.
+	// first start stays until Play or Tutorial is chosen. A key capture, a resolution awaiting
+	// acceptance, a level change and the menu's closing animation are left to finish.
 	if(Input.GetKeyDown(KeyCode.Escape))
 	{
+		if(hud.menuScript.ActiveControl>=0 || hud.menuScript.OptsResScreen || hud.LevelToLoad!=0
+			|| (!hud.MenuScreenActive && Time.time-hud.MenuScreenEtime<=hud.menuScript.AnimLength))
+			return;
 		if(Equip.OpenContainer)
 			hud.ExitContainer();
 		else if(!hud.MenuScreenActive)
@@ -75,8 +79,15 @@ public void Update () {
 	Pitch=Mathf.Clamp(Pitch+(Invert ? 1 : -1)*Input.GetAxis("Mouse Y")*Sensitivity,-80,80);
 	hud.cam.transform.localRotation=Quaternion.Euler(Pitch,0,0);
 	
-	//Sprint drains the meter and raises the hunger rate; the meter refills when not sprinting
-	bool sprinting=Input.GetKey(Key(9)) && hud.SprintMeter>0;
+	//Movement: Reverse, Left, Forward, Right
+	Vector3 move=Vector3.zero;
+	if(Input.GetKey(Key(0))) move=move-Vector3.forward;
+	if(Input.GetKey(Key(1))) move=move-Vector3.right;
+	if(Input.GetKey(Key(2))) move=move+Vector3.forward;
+	if(Input.GetKey(Key(3))) move=move+Vector3.right;
+	
+	//Sprint, while moving, drains the meter and raises the hunger rate; the meter refills otherwise
+	bool sprinting=Input.GetKey(Key(9)) && move!=Vector3.zero && hud.SprintMeter>0;
 	if(sprinting)
 	{
 		if(hud.SprintMeter>=100)
@@ -93,12 +104,6 @@ public void Update () {
 		}
 	}
 	
-	//Movement: Reverse, Left, Forward, Right
-	Vector3 move=Vector3.zero;
-	if(Input.GetKey(Key(0))) move=move-Vector3.forward;
-	if(Input.GetKey(Key(1))) move=move-Vector3.right;
-	if(Input.GetKey(Key(2))) move=move+Vector3.forward;
-	if(Input.GetKey(Key(3))) move=move+Vector3.right;
 	move=transform.TransformDirection(move.normalized)*(sprinting ? SprintSpeed : WalkSpeed);
 	
 	if(CC.isGrounded)

@@ -74,9 +74,14 @@ public class RuleTests
         var hud = Game.Get<HUD>();
         Engine.Press(KeyCode.LeftShift);
         game.Run(1);
+        Assert.Equal(1, hud.SprintingRate);
+        Assert.Equal(100, hud.SprintMeter);
+        Engine.Press(KeyCode.W);
+        game.Run(1);
         Assert.Equal(3, hud.SprintingRate);
         Assert.InRange(hud.SprintMeter, 79, 81);
         Engine.Release(KeyCode.LeftShift);
+        Engine.Release(KeyCode.W);
         game.Run(Game.Frame);
         Assert.Equal(1, hud.SprintingRate);
         game.Run(2.1f);
@@ -97,12 +102,14 @@ public class RuleTests
     }
 
     [Fact]
-    public void EscapeClosesAContainerFirstAndNeverTheFirstStartMenu()
+    public void EscapeClosesAContainerFirstAndLeavesWhatTheMenuOrALevelChangeIsDoing()
     {
         var game = Game.InLevel(play: false).Tap(KeyCode.Escape).Run(0.6f);
         var hud = Game.Get<HUD>();
         Assert.True(hud.MenuScreenActive);
-        game.Click("Play").Run(0.6f).Tap(KeyCode.Mouse1).Run(0.4f);
+        game.Click("Play").Tap(KeyCode.Escape).Run(0.6f);
+        Assert.False(hud.MenuScreenActive);
+        game.Tap(KeyCode.Mouse1).Run(0.4f);
         var equip = Game.Get<PlayerEquipment>();
         Assert.True(equip.OpenContainer);
         game.Tap(KeyCode.Escape).Run(0.4f);
@@ -113,6 +120,18 @@ public class RuleTests
         game.Tap(KeyCode.Escape).Run(0.6f).Hold(KeyCode.Mouse0, 1);
         Assert.False(hud.MenuScreenActive);
         Assert.Equal(4, equip.Ammo[0]);
+
+        game.Tap(KeyCode.Escape).Run(0.6f).Click("Options").Run(0.6f).Click("Control").Click("w").Tap(KeyCode.Escape);
+        Assert.True(hud.MenuScreenActive);
+        Assert.Equal(2, Game.Get<MenuScript>().ActiveControl);
+        game.Tap(KeyCode.I).Click("Display").Click("1280x720").Click("Save").Tap(KeyCode.Escape).Run(15.1f);
+        Assert.True(hud.MenuScreenActive);
+        Assert.Equal(1024, Screen.width);
+
+        game.Click("Cancel").Run(0.6f).Click("Continue").Run(0.6f);
+        hud.transform.rotation = Quaternion.Euler(0, -90, 0);
+        game.Run(0.1f).Tap(KeyCode.Mouse1).Tap(KeyCode.Escape);
+        Assert.False(hud.MenuScreenActive);
     }
 
     [Fact]
