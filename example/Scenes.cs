@@ -7,6 +7,11 @@ public static class Scenes
 {
     public static string[] Levels = { "Main Menu", "Deep Tree", "Rocky Mountains", "Canyon", "Oasis", "Cavern", "Great Passage" };
 
+    /// <summary>Each level's travel paths, by build index, as HUD.Awake's spawn rules pair the levels.</summary>
+    static readonly int[][] Paths = { null, new[] { 2, 3 }, new[] { 1, 3, 5 }, new[] { 2, 1, 4 }, new[] { 3 }, new[] { 2, 6 }, new[] { 5 } };
+    /// <summary>Where the paths stand: left of, behind and right of the spawn points, each reached from all three.</summary>
+    static readonly Vector3[] PathPlaces = { new Vector3(-2.6f, 1.6f, -1), new Vector3(0, 1.6f, -4.3f), new Vector3(3.2f, 1.6f, -1) };
+
     public static void Register()
     {
         Engine.RegisterScene(0, MainMenuScene);
@@ -41,6 +46,14 @@ public static class Scenes
         var a = g.AddComponent<Animation>();
         foreach (var c in clips) a.AddClip(new AnimationClip { length = length }, c);
         return a;
+    }
+
+    /// <summary>A lamp that the scripts light when something burns.</summary>
+    static Light Lamp(GameObject g)
+    {
+        var lamp = g.AddComponent<Light>();
+        lamp.enabled = false;
+        return lamp;
     }
 
     static ParticleSystem Effect(GameObject g)
@@ -132,21 +145,28 @@ public static class Scenes
         rnd.Clips = new[] { Clip("Wind", 30), Clip("Birds", 30) };
         rnd.aud = new[] { Obj("Ambient1", audioParent.transform).AddComponent<AudioSource>(), Obj("Ambient2", audioParent.transform).AddComponent<AudioSource>() };
         var music = Obj("Music", audioParent.transform);
-        music.AddComponent<AudioSource>().clip = Clip("Music", 120);
+        var musicSource = music.AddComponent<AudioSource>();
+        musicSource.clip = Clip("Music", 120);
+        musicSource.Play();
         music.AddComponent<VolSet>();
 
         var container = Obj("Container", null, 0, 1.6f, 2.5f, 16);
         Sphere<InteractScript>(container, 0.5f).HUDtext = "Wood pile";
-        container.AddComponent<ContainerPickup>();
+        container.AddComponent<ContainerPickup>().Types = new[] { 1, 4, 6 };
 
         var bundleRoot = Obj("Bundle", null, 2, 1.6f, 1);
         StuckArrow("Wooden", 1, 5, bundleRoot.transform);
 
-        var travel = Obj("Path", null, -2.5f, 1.6f, 0, 16);
-        Sphere<InteractScript>(travel, 0.5f).HUDtext = "Travel";
-        travel.AddComponent<LoadNewLevel>().LevelToLoad = index == 1 ? 2 : 1;
+        for (int i = 0; i < Paths[index].Length; i++)
+        {
+            Vector3 place = PathPlaces[i];
+            var travel = Obj("Path", null, place.x, place.y, place.z, 16);
+            Sphere<InteractScript>(travel, 1.1f).HUDtext = "To " + Levels[Paths[index][i]];
+            travel.AddComponent<LoadNewLevel>().LevelToLoad = Paths[index][i];
+        }
 
-        Obj("Tree", null, 0, 1.5f, -6).AddComponent<SphereCollider>().radius = 0.6f;
+        // Off the line behind the spawn points, where a path may stand.
+        Obj("Tree", null, -4, 1.5f, -6).AddComponent<SphereCollider>().radius = 0.6f;
 
         Animal<EupBrain>("Eup", 0, 12);
         Animal<GoobaBrain>("Gooba", -10, 8);
@@ -192,9 +212,10 @@ public static class Scenes
         var bowArrow = arrow.AddComponent<BowArrow>();
         bowArrow.Flame = Obj("Flame", arrow.transform).transform;
         bowArrow.Flame.gameObject.AddComponent<ParticleSystem>();
+        bowArrow.Flame.gameObject.AddComponent<KillParticleSystem>();
         var lamp = Obj("Lamp", arrow.transform);
         lamp.AddComponent<AudioSource>();
-        bowArrow.fireLamp = lamp.AddComponent<Light>();
+        bowArrow.fireLamp = Lamp(lamp);
         return Engine.Prefab(arrow);
     }
 
@@ -224,11 +245,13 @@ public static class Scenes
         var flames = Obj("Flames", arrow.transform);
         Sphere<ParticleSystem>(flames, 1, true);
         flames.AddComponent<AudioSource>();
+        flames.AddComponent<ParticleSystemLookUp>().Fire = true;
         pickup.Flames = flames.transform;
-        pickup.FireLamp = flames.AddComponent<Light>();
+        pickup.FireLamp = Lamp(flames);
         var smoke = Obj("PoisonSmoke", arrow.transform);
         Sphere<ParticleSystem>(smoke, 1, true);
         smoke.AddComponent<AudioSource>();
+        smoke.AddComponent<ParticleSystemLookUp>().Poison = true;
         pickup.PoisonSmoke = smoke.transform;
         return parent == null ? Engine.Prefab(arrow) : arrow.transform;
     }
@@ -243,7 +266,8 @@ public static class Scenes
         return Engine.Prefab(toxin);
     }
 
-    /// <summary>Body parts shared by the living animal and its ragdoll, in the same order.</summary>
+    /// <summary>Body parts shared by the living animal and its ragdoll, in the same order; kinematic, so a
+    /// carcass stays where the animal fell.</summary>
     static GameObject Body(string name, float x, float z, bool ragdoll)
     {
         var root = Obj(name, null, x, 0, z, ragdoll ? 0 : 11);
@@ -253,7 +277,7 @@ public static class Scenes
         {
             var part = Obj(parts[i], root.transform, 0, heights[i], i == 0 ? 0.4f : 0, 10);
             part.AddComponent<SphereCollider>().radius = radii[i];
-            part.AddComponent<Rigidbody>().isKinematic = !ragdoll;
+            part.AddComponent<Rigidbody>().isKinematic = true;
         }
         return root;
     }
@@ -280,7 +304,7 @@ public static class Scenes
         var flames = Obj("Flames", root.transform);
         Effect(flames);
         Set(brain, "Flames", flames.transform);
-        Set(brain, "FlameLamp", flames.AddComponent<Light>());
+        Set(brain, "FlameLamp", Lamp(flames));
         var smoke = Obj("PoisonSmoke", root.transform);
         Effect(smoke);
         Set(brain, "PoisonSmoke", smoke.transform);

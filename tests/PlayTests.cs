@@ -75,6 +75,20 @@ public class PlayTests
     }
 
     [Fact]
+    public void ContainerPoisonFillsJarsOnlyAsFarAsTheyHaveSpace()
+    {
+        var game = Game.InLevel().Run(0.6f);
+        var box = Game.Get<ContainerPickup>();
+        box.Amounts[2] = 12;
+        game.Tap(KeyCode.Mouse1).Run(0.4f).Click("Poison").Click("Acquire All");
+        Assert.True(game.Run(0.1f).Shows("Not enough jar space"));
+        game.Click("Acquire").Run(0.4f).Slider(1, 12).Click("Acquire", 2);
+        var equip = Game.Get<PlayerEquipment>();
+        Assert.Equal(new[] { 0, 15 }, new[] { equip.JarAmounts[0], equip.JarAmounts[1] });
+        Assert.Equal(2, box.Amounts[2]);
+    }
+
+    [Fact]
     public void BowFiresOnlyAfterAFullDrawAndSpendsFireCharges()
     {
         var game = Game.InLevel().Hold(KeyCode.Mouse0, 0.5f).Run(0.5f);
@@ -88,6 +102,8 @@ public class PlayTests
         Assert.Equal(2, equip.JarAmounts[2]);
         Assert.Equal(3, equip.Items[9]);
         Assert.True(Engine.Find<Arrow>().OnFire);
+        game.Run(0.1f);
+        Assert.Null(GameObject.Find("Flame"));
     }
 
     [Fact]
@@ -103,6 +119,10 @@ public class PlayTests
         Assert.False(eup);
         var stuck = GameObject.Find("StickStuckArrow").transform;
         Assert.NotNull(stuck.parent.parent.GetComponent(typeof(DeadAnimal)));
+        game.Run(2);
+        Game.Get<HUD>().transform.position = new Vector3(0, 0, stuck.position.z - 2);
+        game.Run(0.1f).Tap(KeyCode.Mouse1).Run(0.1f);
+        Assert.Equal(5, Game.Get<PlayerEquipment>().Ammo[0]);
     }
 
     [Fact]

@@ -227,21 +227,29 @@ public class RuleTests
     }
 
     [Fact]
-    public void BurningStuckArrowHurtsThePlayerUntilItsTimeRunsOut()
+    public void BurningStuckArrowHurtsThePlayerAndSetsAnimalsAlightUntilItsTimeRunsOut()
     {
         var game = Game.InLevel().Run(1);
         var hud = Game.Get<HUD>();
-        var bundle = Engine.Find<ArrowPickup>();
-        bundle.setPlayer(hud.transform);
-        bundle.setEffectsTme(3);
-        bundle.setEffects("Fire");
+        Game.Get<PlayerEquipment>().FireEnabled = true;
+        hud.transform.rotation = Quaternion.Euler(0, -146.3f, 0);
+        game.Hold(KeyCode.Mouse0, 1).Run(0.3f);
+        var arrow = (ArrowPickup)GameObject.Find("StickStuckArrow").GetComponent(typeof(ArrowPickup));
+        Assert.Equal("Tree", arrow.transform.parent.name);
+        hud.transform.position = arrow.transform.position + Vector3.forward;
         game.Run(0.1f);
         Assert.Equal(90, hud.HungerLevel, 0);
-        game.Run(3);
+
+        var gooba = Game.Get<GoobaBrain>();
+        gooba.transform.position = arrow.transform.position;
+        game.Run(0.1f);
+        Assert.True(gooba.Flames.particleSystem.isPlaying);
+        gooba.transform.position = new Vector3(60, 0, 60);
+        game.Run(10);
         float after = hud.HungerLevel;
         game.Run(2);
         Assert.Equal(after, hud.HungerLevel, 0);
-        Assert.False(bundle.Flames.particleSystem.isPlaying);
+        Assert.False(arrow.Flames);
     }
 
     [Fact]

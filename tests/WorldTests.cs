@@ -37,9 +37,10 @@ public class WorldTests
         Assert.Equal(90, hud.HungerLevel, 0);
 
         var gooba = Game.Get<GoobaBrain>();
+        Assert.False(gooba.FlameLamp.enabled);
         gooba.transform.position = GameObject.Find("FireZone").transform.position;
         game.Run(0.1f);
-        Assert.True(gooba.Flames.particleSystem.isPlaying);
+        Assert.True(gooba.Flames.particleSystem.isPlaying && gooba.FlameLamp.enabled);
         game.Run(5);
         Assert.Null(GameObject.Find("Sparks"));
         Assert.NotNull(GameObject.Find("FireZone"));
@@ -75,6 +76,7 @@ public class WorldTests
         var game = Game.InLevel();
         var rnd = Game.Get<RndAudio>();
         Assert.True(rnd.aud[0].isPlaying && !rnd.aud[1].isPlaying);
+        Assert.True(GameObject.Find("Music").transform.audio.isPlaying);
         Assert.Equal(0.8f, GameObject.Find("Music").transform.audio.volume);
         game.Run(28.3f);
         Assert.True(rnd.aud[1].isPlaying);
@@ -98,13 +100,27 @@ public class WorldTests
         Assert.True(GameObject.Find("Near").transform.renderer.enabled);
         Assert.False(GameObject.Find("Far").transform.renderer.enabled);
         Assert.Contains(Engine.screen, e => e.text.StartsWith("SoulSurvivor_icon.png (0.00, 0.00, -2.00)"));
+    }
 
-        var info = Game.Get<LevelInfo>();
-        info.CurrentLevel = "Rocky Mountains";
-        info.LoadALevel(5);
-        game.Run(0.1f);
-        var cavern = Game.Get<Cavern>();
-        Assert.Equal(new[] { true, true, false, false }, cavern.RMesh.Select(m => m.enabled));
+    /// <summary>Turns the player to a path, takes it and checks the arrival at the entrance from the level left.</summary>
+    static void Travel(Game game, float yaw, string level)
+    {
+        Game.Get<HUD>().transform.rotation = Quaternion.Euler(0, yaw, 0);
+        Assert.True(game.Run(0.1f).Shows("To " + level));
+        game.Tap(KeyCode.Mouse1).Run(2);
+        var hud = Game.Get<HUD>();
+        Assert.Equal(level, Game.Get<LevelInfo>().CurrentLevel);
+        Assert.Equal(hud.SpawnPoints[0].position, hud.transform.position);
+    }
+
+    [Fact]
+    public void TravelPathsLeadFromRockyMountainsIntoTheCavernAndOnToTheGreatPassage()
+    {
+        var game = Game.InLevel();
+        Travel(game, -90, "Rocky Mountains");
+        Travel(game, 90, "Cavern");
+        Assert.Equal(new[] { true, true, false, false }, Game.Get<Cavern>().RMesh.Select(m => m.enabled));
+        Travel(game, 180, "Great Passage");
     }
 
     [Fact]
