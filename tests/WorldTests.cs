@@ -89,7 +89,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void ScenePiecesFollowThePlayerAndTheLevelTheyCameFrom()
+    public void ScenePiecesFollowThePlayerAndTheSpawnPointsShowTheirIcons()
     {
         var game = Game.InLevel();
         var player = Game.Get<HUD>().transform;
