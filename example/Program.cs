@@ -40,7 +40,12 @@ public static class Start
                     }
                     Engine.Click(rest.Trim('"'), n);
                     break;
-                case "show": foreach (var e in Engine.screen) Console.WriteLine(e); frames = 0; break;
+                case "show":
+                    foreach (var e in Engine.screen) Console.WriteLine(e);
+                    foreach (var a in Engine.FindAll<AudioSource>().Where(a => a.isPlaying))
+                        Console.WriteLine("sound " + a.clip.name + " from " + a.name + " at volume " + a.volume.ToString("0.00", CultureInfo.InvariantCulture));
+                    frames = 0;
+                    break;
                 default: Console.WriteLine("unknown command: " + line); frames = 0; break;
             }
             for (int i = 0; i < frames && !Engine.quit; i++)

@@ -148,7 +148,7 @@ public static class Scenes
         var musicSource = music.AddComponent<AudioSource>();
         musicSource.clip = Clip("Music", 120);
         musicSource.Play();
-        music.AddComponent<VolSet>();
+        music.AddComponent<VolSet>().Fade = true;
 
         var container = Obj("Container", null, 0, 1.6f, 2.5f, 16);
         Sphere<InteractScript>(container, 0.5f).HUDtext = "Wood pile";

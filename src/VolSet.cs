@@ -20,12 +20,15 @@ public class VolSet : UnityEngine.MonoBehaviour
         audio.volume = Opts.Vol;
     }
 
+    virtual public void FadeOut()
+    {
+        EndTme = UnityEngine.Time.time;
+    }
+
     virtual public void Update()
     {
         if (Fade == true) {
             audio.volume = UnityEngine.Mathf.Lerp(0, Opts.Vol, UnityEngine.Time.time - StrtTme);
-            // EndTme is never set here, so the fade-out branch stays inactive and only the fade-in
-            // applies.
             if (EndTme > 0) {
                 audio.volume = UnityEngine.Mathf.Lerp(Opts.Vol, 0, UnityEngine.Time.time - EndTme);
             } 

@@ -86,6 +86,14 @@ public class WorldTests
         Assert.NotNull(Engine.Find<AudioSpawn>());
         game.Run(1.1f);
         Assert.Null(Engine.Find<AudioSpawn>());
+
+        Game.Get<HUD>().transform.rotation = Quaternion.Euler(0, -90, 0);
+        game.Run(0.1f).Tap(KeyCode.Mouse1).Run(0.5f);
+        Assert.InRange(GameObject.Find("Music").transform.audio.volume, 0.2f, 0.6f);
+        game.Run(0.6f);
+        Assert.InRange(GameObject.Find("Music").transform.audio.volume, 0, 0.2f);
+        game.Run(1);
+        Assert.Equal(0.8f, GameObject.Find("Music").transform.audio.volume);
     }
 
     [Fact]

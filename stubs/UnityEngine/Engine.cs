@@ -41,9 +41,12 @@ namespace UnityEngine
         }
 
         /// <summary>The first live component of a type, for the host.</summary>
-        public static T Find<T>() where T : Component
+        public static T Find<T>() where T : Component { return FindAll<T>().FirstOrDefault(); }
+
+        /// <summary>Every live component of a type, for the host.</summary>
+        public static IEnumerable<T> FindAll<T>() where T : Component
         {
-            return GameObject.all.Where(g => !g.destroyed).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+            return GameObject.all.Where(g => !g.destroyed).SelectMany(g => g.components).OfType<T>();
         }
 
         public static void Press(KeyCode k) { Input.held.Add(k); }
