@@ -148,7 +148,13 @@ public class GameOptions : UnityEngine.MonoBehaviour
     /// </summary>
     virtual public void WriteConfig(string fileName)
     {
-        System.IO.StreamWriter writeData = new System.IO.StreamWriter((UnityEngine.Application.dataPath + System.IO.Path.DirectorySeparatorChar) + fileName);
+        // A folder that cannot be written leaves writeData null, and the options are only kept
+        // for this run.
+        System.IO.StreamWriter writeData = null;
+        try {
+            writeData = new System.IO.StreamWriter((UnityEngine.Application.dataPath + System.IO.Path.DirectorySeparatorChar) + fileName);
+        } catch(System.Exception) {
+        }
         if (writeData != null) {
             writeData.WriteLine(Version);
             if (ShowDialog == true) writeData.WriteLine(1.ToString()); else writeData.WriteLine(0.ToString());
@@ -158,12 +164,12 @@ public class GameOptions : UnityEngine.MonoBehaviour
             if (WindowedMode == true) writeData.WriteLine(1.ToString()); else writeData.WriteLine(0.ToString());
             writeData.WriteLine(WRes[cWRes].x.ToString());
             writeData.WriteLine(WRes[cWRes].y.ToString());
-            writeData.WriteLine(Vol.ToString());
-            writeData.WriteLine(SFXvol.ToString());
+            writeData.WriteLine(Vol.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            writeData.WriteLine(SFXvol.ToString(System.Globalization.CultureInfo.InvariantCulture));
             writeData.WriteLine(PixLamps.ToString());
             writeData.WriteLine(AA.ToString());
-            writeData.WriteLine(ParticleDetail.ToString());
-            writeData.WriteLine(MouseSensitivity.ToString());
+            writeData.WriteLine(ParticleDetail.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            writeData.WriteLine(MouseSensitivity.ToString(System.Globalization.CultureInfo.InvariantCulture));
             if (InvertMouse == true) writeData.WriteLine(1.ToString()); else writeData.WriteLine(0.ToString());
             foreach (int i in PlayerKeys) {
                 writeData.WriteLine(i);

@@ -13,13 +13,13 @@ public class Game
     public readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
     /// <summary>The main menu, with the startup dialog unless a Config.ini says otherwise.</summary>
-    public Game(string config = null)
+    public Game(string config = null, string dataPath = null)
     {
         Engine.Reset();
         UnityEngine.Random.seed = 7;
         Directory.CreateDirectory(Data);
         if (config != null) File.WriteAllText(ConfigPath, config);
-        Application.dataPath = Data;
+        Application.dataPath = dataPath ?? Data;
         Screen.SetResolution(1024, 768, true);
         Screen.resolutions = new[] { new Resolution { width = 800, height = 600 }, new Resolution { width = 1024, height = 768 }, new Resolution { width = 1280, height = 720 } };
         Scenes.Register();

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -39,6 +40,18 @@ public class MenuTests
         Assert.False(Game.Get<MainMenu>().StartupDiag);
         Assert.False(Screen.showCursor);
         Assert.Equal(1280, Screen.width);
+
+        // Written where the decimal separator is a comma, the file still reads back.
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
+        try { game = new Game(); } finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
+        Assert.Equal(new[] { "0.8", "0.81" }, new[] { Lines(game)[7], Lines(game)[11] });
+
+        // A folder that cannot be written: the dialog still comes up, and Save still closes it.
+        game = new Game(dataPath: Path.Combine(game.Data, "missing")).Run(0.1f);
+        Assert.True(Screen.showCursor);
+        Assert.True(game.Click("Save").Run(0.1f).Shows("Logo"));
     }
 
     [Theory]
