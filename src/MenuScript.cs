@@ -1422,11 +1422,11 @@ public class MenuScript : UnityEngine.MonoBehaviour
                     }
                 }
                 // Then the quiver limit is kept. The larger of the other two arrow counts shrinks,
-                // and any shortfall spills into the other. When the two are equal, neither is
-                // adjusted in this frame.
+                // and any shortfall spills into the other. When the two are equal, wooden arrows
+                // shrink first.
                 if (UnityEngine.Mathf.Floor(slider1) + this.NewArrows[1] + this.NewArrows[2] > maxArrows)
                 {
-                    if (this.NewArrows[1] > this.NewArrows[2])
+                    if (this.NewArrows[1] >= this.NewArrows[2])
                     {
                         this.NewArrows[1] = (int)(maxArrows - this.NewArrows[2] - UnityEngine.Mathf.Floor(slider1));
                         if (this.NewArrows[1] < 0)
@@ -1486,7 +1486,7 @@ public class MenuScript : UnityEngine.MonoBehaviour
                 }
                 if (UnityEngine.Mathf.Floor(slider2) + this.NewArrows[0] + this.NewArrows[2] > maxArrows)
                 {
-                    if (this.NewArrows[0] > this.NewArrows[2])
+                    if (this.NewArrows[0] >= this.NewArrows[2])
                     {
                         this.NewArrows[0] = (int)(maxArrows - this.NewArrows[2] - UnityEngine.Mathf.Floor(slider2));
                         if (this.NewArrows[0] < 0)
@@ -1520,7 +1520,7 @@ public class MenuScript : UnityEngine.MonoBehaviour
                 maxMetalArrows = this.hud.Equip.Items[3];
             float slider3 = UnityEngine.GUI.HorizontalSlider(new UnityEngine.Rect(48, 205, 124, 12), this.NewArrows[2], 0, UnityEngine.Mathf.Clamp(maxMetalArrows, 0, maxArrows), this.hud.HUDskin.horizontalSlider, this.hud.HUDskin.horizontalSliderThumb);
             if (UnityEngine.Mathf.Floor(slider3) != this.NewArrows[2] && UnityEngine.Mathf.Floor(slider3) + this.NewArrows[0] + this.NewArrows[1] > maxArrows)
-                if (this.NewArrows[0] > this.NewArrows[1])
+                if (this.NewArrows[0] >= this.NewArrows[1])
                 {
                     this.NewArrows[0] = (int)(maxArrows - this.NewArrows[1] - UnityEngine.Mathf.Floor(slider3));
                     if (this.NewArrows[0] < 0)

@@ -37,6 +37,15 @@ public class RuleTests
         Assert.Equal(1, equip.Ammo[0]);
         Assert.Equal(0, equip.Items[0]);
         Assert.Equal(6, equip.Jars.length);
+
+        // With the other two counts alike, raising any one still keeps to the six free places.
+        foreach (var order in new[] { new[] { 2, 3, 1 }, new[] { 1, 3, 2 }, new[] { 1, 2, 3 } })
+        {
+            equip.Ammo = new[] { 0, 0, 14 };
+            equip.Items = new[] { 20, 3, 3, 3, 2, 5, 0, 0, 0, 4, 10 };
+            game.Slider(order[0], 2).Slider(order[1], 2).Slider(order[2], 3).Click("Create");
+            Assert.Equal(20, equip.Ammo[0] + equip.Ammo[1] + equip.Ammo[2]);
+        }
     }
 
     [Fact]
