@@ -101,11 +101,11 @@ public class EupBrain : MonoBehaviour
         // never starts.
         this.Player = GameObject.Find("Player").transform;
         this.CC = (CharacterController)this.GetComponent(typeof(CharacterController));
-        this.animation.wrapMode = WrapMode.Loop;
-        // The three movement clips play once, while every other clip loops under the default mode.
-        this.animation[this.walkAnim].wrapMode = WrapMode.Once;
-        this.animation[this.standAnim].wrapMode = WrapMode.Once;
-        this.animation[this.runAnim].wrapMode = WrapMode.Once;
+        this.animation.wrapMode = WrapMode.Once;
+        // The three movement clips loop, while every other clip plays once under the default mode.
+        this.animation[this.walkAnim].wrapMode = WrapMode.Loop;
+        this.animation[this.standAnim].wrapMode = WrapMode.Loop;
+        this.animation[this.runAnim].wrapMode = WrapMode.Loop;
         this.rotAngle = this.transform.rotation.eulerAngles;
         this.Walking = true;
         this.animation.Play(this.walkAnim);
@@ -400,7 +400,7 @@ public class EupBrain : MonoBehaviour
             // creature moving, four times noticeDistance while running.
             raycastMask = this.noticeDistance;
             if (!(this.Running)) {
-                if (!(this.currentSpeed >= this.WalkSpeed)) {
+                if (this.currentSpeed != this.WalkSpeed) {
                     // Speed eases from lastSpeed toward the target as currentSpeedTme goes from 0
                     // to 1; running eases twice as fast.
                     this.currentSpeed = Mathf.Lerp(this.lastSpeed, this.WalkSpeed, this.currentSpeedTme);
@@ -509,13 +509,13 @@ public class EupBrain : MonoBehaviour
                 eyePoint = this.transform.TransformPoint(new Vector3(0f, this.rayHeight, 0f));
                 sideDirection = this.transform.TransformDirection(Vector3.right);
                 // Turns away from the side that is blocked or where the obstacle lies; when both
-                // sides are clear the direction is random.
-                if (UnityEngine.Physics.Raycast(eyePoint, sideDirection, 4f, this.layerMask) || !(this.transform.TransformPoint(vector.point).x >= 0f)) {
+                // sides are clear and it lies dead ahead the direction is random.
+                if (UnityEngine.Physics.Raycast(eyePoint, sideDirection, 4f, this.layerMask) || !(this.transform.InverseTransformPoint(vector.point).x <= 0f)) {
                     this.avoidRight = false;
                 } else {
                     eyePoint = this.transform.TransformPoint(new Vector3(0f, this.rayHeight, 0f));
                     sideDirection = this.transform.TransformDirection(-Vector3.right);
-                    if (UnityEngine.Physics.Raycast(eyePoint, sideDirection, 4f, this.layerMask) || !(this.transform.TransformPoint(vector.point).x <= 0f)) {
+                    if (UnityEngine.Physics.Raycast(eyePoint, sideDirection, 4f, this.layerMask) || !(this.transform.InverseTransformPoint(vector.point).x >= 0f)) {
                         this.avoidRight = true;
                     } else {
                         if (UnityEngine.Random.value <= 0.5f) {

@@ -83,7 +83,7 @@ public class GoobaBrain : MonoBehaviour
 		CC = GetComponent(typeof(CharacterController)) as CharacterController;
 
 		//Set up the Animation Player
-		animation.wrapMode = WrapMode.Loop;
+		animation.wrapMode = WrapMode.Once;
 		animation[walkAnim].wrapMode = WrapMode.ClampForever;
 		animation[standAnim].wrapMode = WrapMode.ClampForever;
 		animation[runAnim].wrapMode = WrapMode.ClampForever;

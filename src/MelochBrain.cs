@@ -623,17 +623,18 @@ public class MelochBrain : MonoBehaviour
 		    var hitTest2 = Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.forward), avoidDist, 8192);
 		    if ((hitTest || hitTest2))
 		    {
-		        // The turn goes away from whichever side is blocked within 4 units, and a coin
-		        // flip decides when neither is.
-		        if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.right), 4, layerMask) || transform.TransformPoint(hit.point).x < 0)
+		        // The turn goes away from whichever side is blocked within 4 units, else from the
+		        // side the obstacle was struck on, and a coin flip decides when it is dead ahead.
+		        if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.right), 4, layerMask) || transform.InverseTransformPoint(hit.point).x > 0)
 		            avoidRight = false;
-		        else if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(-Vector3.right), 4, layerMask) || transform.TransformPoint(hit.point).x > 0)
+		        else if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(-Vector3.right), 4, layerMask) || transform.InverseTransformPoint(hit.point).x < 0)
 		            avoidRight = true;
 		        else if (UnityEngine.Random.value > 0.5f)
 		            avoidRight = true;
 		        else
 		            avoidRight = false;
 		        Avoiding = true;
+		        AttackAvoidRot = true;
 		    }
 		}
 		else if (Avoiding && Walking)
@@ -657,9 +658,9 @@ public class MelochBrain : MonoBehaviour
 		    // player is not treated as something to steer around.
 		    if ((Physics.CapsuleCast(transform.TransformPoint(raySpread, rayHeight, 0), transform.TransformPoint(-raySpread, rayHeight, 0), raydius, transform.TransformDirection(Vector3.forward), out hit, AttackAvoidDist, AlayerMask) || Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.forward), AttackAvoidDist, 8192)) && Vector3.Distance(transform.position, hit.point) < Vector3.Distance(transform.position, Player.position))
 		    {
-		        if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.right), 4, AlayerMask) || transform.TransformPoint(hit.point).x < 0)
+		        if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.right), 4, AlayerMask) || transform.InverseTransformPoint(hit.point).x > 0)
 		            avoidRight = false;
-		        else if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(-Vector3.right), 4, AlayerMask) || transform.TransformPoint(hit.point).x > 0)
+		        else if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(-Vector3.right), 4, AlayerMask) || transform.InverseTransformPoint(hit.point).x < 0)
 		            avoidRight = true;
 		        else if (UnityEngine.Random.value > 0.5f)
 		            avoidRight = true;
@@ -698,7 +699,7 @@ public class MelochBrain : MonoBehaviour
 		            hit2 = default(RaycastHit);
 		            // Avoidance also ends as soon as the path to the player is open.
 		            // AttackAvoidRot is then re-armed for the next obstacle.
-		            if (!(Physics.SphereCast(transform.TransformPoint(0, 0.7f, 0), 0.25f, Player.position - transform.position, out hit2, Vector3.Distance(Player.position, transform.position), AlayerMask) || Physics.Linecast(transform.TransformPoint(new Vector3(0, 0.7f, 0)), Player.position, 8192)) || Vector3.Distance(transform.position, hit.point) < Vector3.Distance(transform.position, Player.position))
+		            if (!(Physics.SphereCast(transform.TransformPoint(0, 0.7f, 0), 0.25f, Player.position - transform.position, out hit2, Vector3.Distance(Player.position, transform.position), AlayerMask) || Physics.Linecast(transform.TransformPoint(new Vector3(0, 0.7f, 0)), Player.position, 8192)) || Vector3.Distance(transform.position, hit2.point) > Vector3.Distance(transform.position, Player.position))
 		            {
 		                AttackAvoidRot = true;
 		                Avoiding = false;

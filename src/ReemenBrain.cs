@@ -379,12 +379,12 @@ public class ReemenBrain : MonoBehaviour {
 		if (!Avoiding && Walking) {
 			// Layer 13 is tested by its own ray in addition to the capsule mask.
 			if (Physics.CapsuleCast(transform.TransformPoint(raySpread,rayHeight,0),transform.TransformPoint(-raySpread,rayHeight,0),raydius,transform.TransformDirection(Vector3.forward), out hit, avoidDist,layerMask) || Physics.Raycast(transform.TransformPoint(0,rayHeight,0),transform.TransformDirection(Vector3.forward), avoidDist,1<<13)) {
-				// Turn away from whichever side has a wall within 4 units; if neither does, pick a
-				// side at random.
-				if (Physics.Raycast (transform.TransformPoint(0,rayHeight,0),transform.TransformDirection(Vector3.right), 4, layerMask) || transform.TransformPoint(hit.point).x < 0) {
+				// Turn away from whichever side has a wall within 4 units, else from the side the
+				// obstacle was struck on; only one dead ahead picks a side at random.
+				if (Physics.Raycast (transform.TransformPoint(0,rayHeight,0),transform.TransformDirection(Vector3.right), 4, layerMask) || transform.InverseTransformPoint(hit.point).x > 0) {
 					avoidRight = false;
 				}
-				else if (Physics.Raycast (transform.TransformPoint(0,rayHeight,0),transform.TransformDirection(-Vector3.right), 4, layerMask) || transform.TransformPoint(hit.point).x > 0) {
+				else if (Physics.Raycast (transform.TransformPoint(0,rayHeight,0),transform.TransformDirection(-Vector3.right), 4, layerMask) || transform.InverseTransformPoint(hit.point).x < 0) {
 					avoidRight = true;
 				}
 				else if (Random.value > 0.5f){

@@ -198,6 +198,32 @@ public class RuleTests
     }
 
     [Fact]
+    public void AnimalsTurnAwayFromAnObstacleAndSlowFromARunToAWalk()
+    {
+        var game = Game.InLevel();
+        var eup = Game.Get<EupBrain>();
+        var meloch = Game.Get<MelochBrain>();
+        // As a chase's avoidance leaves it when it ends through the side check.
+        meloch.AttackAvoidRot = false;
+        foreach (MonoBehaviour brain in new MonoBehaviour[] { eup, meloch })
+        {
+            brain.transform.position = new Vector3(-40, 0, brain == eup ? -40 : 40);
+            brain.transform.rotation = Quaternion.identity;
+            new GameObject("Rock").AddComponent<SphereCollider>().transform.position = brain.transform.position + new Vector3(-1, 1.6f, 4);
+        }
+        game.Run(0.5f);
+        Assert.InRange(eup.transform.rotation.eulerAngles.y, 5, 90);
+        Assert.InRange(meloch.transform.rotation.eulerAngles.y, 5, 90);
+
+        Game.Hit(eup, "Leg", 0.1f);
+        for (int i = 0; i < 500 && !eup.animation.IsPlaying("Walking"); i++) game.Run(Game.Frame);
+        game.Run(1.5f);
+        var from = eup.transform.position;
+        game.Run(0.5f);
+        Assert.InRange(Vector3.Distance(from, eup.transform.position), 0.4f, 0.6f);
+    }
+
+    [Fact]
     public void ReemenLeavesToxinThatPoisonsAndMelochAttacksWhenHit()
     {
         var game = Game.InLevel().Run(1);

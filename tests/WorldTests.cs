@@ -12,6 +12,24 @@ public class WorldTests
         var start = gooba.transform.position;
         game.Run(2);
         Assert.True(Vector3.Distance(start, gooba.transform.position) > 0.5f);
+
+        // Far from the player, each stands through an idle clip and walks on, the clip looping.
+        var brains = new MonoBehaviour[] { Game.Get<EupBrain>(), gooba };
+        brains[0].transform.position = new Vector3(40, 0, 40);
+        gooba.transform.position = new Vector3(-40, 0, -40);
+        var idled = new bool[2];
+        var walked = new int[2];
+        for (int i = 0; i < 1500 && walked.Min() < 100; i++)
+        {
+            game.Run(Game.Frame);
+            for (int b = 0; b < 2; b++)
+            {
+                var anim = brains[b].animation;
+                idled[b] |= anim.IsPlaying("Idle1") || anim.IsPlaying("Idle2");
+                walked[b] = walked[b] >= 100 || idled[b] && anim.IsPlaying("Walking") ? walked[b] + 1 : 0;
+            }
+        }
+        Assert.True(walked.Min() >= 100);
         Game.Hit(gooba, "Leg", 1);
         Assert.Equal(0.5f, gooba.HitPoints);
         Assert.True(gooba.animation.IsPlaying("Running"));

@@ -238,6 +238,7 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * p; }
         public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+        public Vector3 InverseTransformPoint(Vector3 p) { return rotation.inverse * (p - position); }
         public void LookAt(Vector3 target, Vector3 worldUp) { rotation = Quaternion.LookRotation(target - position, worldUp); }
         public void DetachChildren() { foreach (var c in children.ToList()) c.parent = null; }
     }
