@@ -35,9 +35,12 @@ public void ResetMaxOnScreen(int newmax)
 		}			
 		else
 		{
-			// Shrinking keeps slots by position, e.g. 100 to 60 keeps slots 40–99, then restarts
-			// at slot 0.
+			// Shrinking keeps slots by position, e.g. 100 to 60 keeps slots 40–99 and ends the
+			// arrows in slots 0–39, then restarts at slot 0.
 			ct=MaxArrowsOnScreen-newmax;
+			for(int i=0; i<ct; i++)
+				if(ArrowsAlive[i])
+					ArrowsAlive[i].SendMessage("EndArrow");
 			for(int i=0; i<newmax; i++)
 				{
 					NewArrayAlive[i]=ArrowsAlive[ct];
