@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 
 [System.Serializable]
 public class MenuScript : UnityEngine.MonoBehaviour
@@ -95,7 +94,7 @@ public class MenuScript : UnityEngine.MonoBehaviour
             2,
             4,
             8};
-        this.OptsPdetail = 0.810000017f;
+        this.OptsPdetail = 0.81f;
         this.OptsResView = UnityEngine.Vector2.zero;
         this.ActiveControl = -1;
         this.keyCodes = new UnityEngine.KeyCode[] {
@@ -392,18 +391,8 @@ public class MenuScript : UnityEngine.MonoBehaviour
     public virtual int[] copyList(int[] from)
     {
         int[] result = new int[from.Length];
-        int q = 0;
-        {
-            int j = 0;
-            int[] source = from;
-            int k = source.Length;
-            for (; j < k; j++)
-            {
-                int n = source[j];
-                result[q] = from[q];
-                q++;
-            }
-        }
+        for (int q = 0; q < from.Length; q++)
+            result[q] = from[q];
         return result;
     }
     
@@ -414,10 +403,9 @@ public class MenuScript : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void SetRects()
     {
-        int w = (int)(UnityEngine.Screen.width / 2);
-        int h = (int)(UnityEngine.Screen.height / 2);
-        this.TOCwindow = new UnityEngine.Rect((float)(w - 64), (float)0, 128f, (float)UnityEngine.Screen.height);
-        this.TOCButtonsRect = new UnityEngine.Rect((float)(w - 192), (float)0, 384f, (float)UnityEngine.Screen.height);
+        int w = UnityEngine.Screen.width / 2;
+        this.TOCwindow = new UnityEngine.Rect(w - 64, 0, 128f, UnityEngine.Screen.height);
+        this.TOCButtonsRect = new UnityEngine.Rect(w - 192, 0, 384f, UnityEngine.Screen.height);
         this.InvBackWin = new UnityEngine.Rect(UnityEngine.Screen.width * 0.1f, UnityEngine.Screen.height * 0.1f, UnityEngine.Screen.width - UnityEngine.Screen.width * 0.2f, UnityEngine.Screen.height - UnityEngine.Screen.height * 0.2f);
         this.InvForeWin = new UnityEngine.Rect(UnityEngine.Screen.width * 0.5f, UnityEngine.Screen.height * 0.015f, UnityEngine.Screen.width * 0.5f, UnityEngine.Screen.height * 0.47f);
         this.OptsTabRect = new UnityEngine.Rect(0, UnityEngine.Screen.height * 0.01f, UnityEngine.Screen.width, 64);
@@ -431,18 +419,12 @@ public class MenuScript : UnityEngine.MonoBehaviour
     public virtual UnityEngine.KeyCode SearchKey()
     {
         UnityEngine.KeyCode k = UnityEngine.KeyCode.Escape;
+        foreach (UnityEngine.KeyCode m in this.keyCodes)
         {
-            int i = 0;
-            UnityEngine.KeyCode[] codes = this.keyCodes;
-            int j = codes.Length;
-            for (; i < j; i++)
+            if (UnityEngine.Input.GetKeyDown(m))
             {
-                UnityEngine.KeyCode m = codes[i];
-                if (UnityEngine.Input.GetKeyDown(m))
-                {
-                    k = m;
-                    break;
-                }
+                k = m;
+                break;
             }
         }
         // A fallback for shift. It is read through input axes named "Left Shift" and "Right
@@ -460,26 +442,16 @@ public class MenuScript : UnityEngine.MonoBehaviour
     }
     
     /// <summary>
-    /// Returns the position of Key in keyCodes, or -1 when absent. The counter o always equals i,
-    /// so the result is the array index.
+    /// Returns the position of Key in keyCodes, or -1 when absent.
     /// </summary>
     public virtual int SearchKeyCode(UnityEngine.KeyCode Key)
     {
-        int result = -1;
-        int o = 0;
+        for (int i = 0; i < this.keyCodes.Length; i++)
         {
-            int i = 0;
-            UnityEngine.KeyCode[] codes = this.keyCodes;
-            int j = codes.Length;
-            for (; i < j; i++)
-            {
-                UnityEngine.KeyCode m = codes[i];
-                if (m == Key)
-                    return o;
-                o++;
-            }
+            if (this.keyCodes[i] == Key)
+                return i;
         }
-        return result;
+        return -1;
     }
     
     /// <summary>
@@ -927,45 +899,39 @@ public class MenuScript : UnityEngine.MonoBehaviour
                     int k = 0;
                     UnityEngine.GUILayout.BeginHorizontal();
                     UnityEngine.GUILayout.BeginVertical();
+                    foreach (int l in this.PlayerKeys)
                     {
-                        int j = 0;
-                        int[] keys = this.PlayerKeys;
-                        int n = keys.Length;
-                        for (; j < n; j++)
+                        UnityEngine.GUILayout.BeginHorizontal();
+                        UnityEngine.GUILayout.FlexibleSpace();
+                        UnityEngine.GUILayout.Label(this.pKeyNames[k] + ":", this.hud.HUDskin.customStyles[3]);
+                        // Only one row is interactive at a time. With no capture, every row is
+                        // a button. During capture, the chosen row shows an empty box and the
+                        // rest show plain labels.
+                        if (this.ActiveControl < 0 || this.ActiveControl == k)
                         {
-                            int l = keys[j];
-                            UnityEngine.GUILayout.BeginHorizontal();
-                            UnityEngine.GUILayout.FlexibleSpace();
-                            UnityEngine.GUILayout.Label(this.pKeyNames[k] + ":", this.hud.HUDskin.customStyles[3]);
-                            // Only one row is interactive at a time. With no capture, every row is
-                            // a button. During capture, the chosen row shows an empty box and the
-                            // rest show plain labels.
-                            if (this.ActiveControl < 0 || this.ActiveControl == k)
+                            if (this.ActiveControl < 0)
                             {
-                                if (this.ActiveControl < 0)
-                                {
-                                    if (UnityEngine.GUILayout.Button(this.keyStrings[l], this.menuSkin.customStyles[0], UnityEngine.GUILayout.MinWidth(128)))
-                                        this.ActiveControl = k;
-                                }
-                                else
-                                    UnityEngine.GUILayout.Box(string.Empty, this.hud.HUDskin.customStyles[4], UnityEngine.GUILayout.MinWidth(128));
+                                if (UnityEngine.GUILayout.Button(this.keyStrings[l], this.menuSkin.customStyles[0], UnityEngine.GUILayout.MinWidth(128)))
+                                    this.ActiveControl = k;
                             }
                             else
-                                UnityEngine.GUILayout.Label(this.keyStrings[l], this.menuSkin.customStyles[0], UnityEngine.GUILayout.MinWidth(128));
-                            UnityEngine.GUILayout.FlexibleSpace();
-                            UnityEngine.GUILayout.EndHorizontal();
-                            // Splits page 1 into two columns: rows 0–5 in the first and 6–8 in the
-                            // second. The break at 8 stops page 1 before the page 2 rows.
-                            if (k == 5)
-                            {
-                                UnityEngine.GUILayout.EndVertical();
-                                UnityEngine.GUILayout.BeginVertical();
-                            }
-                            else
-                                if (k == 8)
-                                break;
-                            k++;
+                                UnityEngine.GUILayout.Box(string.Empty, this.hud.HUDskin.customStyles[4], UnityEngine.GUILayout.MinWidth(128));
                         }
+                        else
+                            UnityEngine.GUILayout.Label(this.keyStrings[l], this.menuSkin.customStyles[0], UnityEngine.GUILayout.MinWidth(128));
+                        UnityEngine.GUILayout.FlexibleSpace();
+                        UnityEngine.GUILayout.EndHorizontal();
+                        // Splits page 1 into two columns: rows 0–5 in the first and 6–8 in the
+                        // second. The break at 8 stops page 1 before the page 2 rows.
+                        if (k == 5)
+                        {
+                            UnityEngine.GUILayout.EndVertical();
+                            UnityEngine.GUILayout.BeginVertical();
+                        }
+                        else
+                            if (k == 8)
+                            break;
+                        k++;
                     }
                     UnityEngine.GUILayout.FlexibleSpace();
                     UnityEngine.GUILayout.BeginVertical();
@@ -1044,24 +1010,18 @@ public class MenuScript : UnityEngine.MonoBehaviour
                     // keyStrings[PlayerKeys[i]] go wrong or run out of range.
                     int tempInt = this.SearchKeyCode(temp);
                     int m = 0;
+                    // A key already used by another action is rejected by setting tempInt to
+                    // -1. The capture then stays open until an unused key is pressed.
+                    // Re-pressing the row's own current key is allowed, because m equals
+                    // ActiveControl.
+                    foreach (int l in this.PlayerKeys)
                     {
-                        int j = 0;
-                        int[] keys = this.PlayerKeys;
-                        int k = keys.Length;
-                        // A key already used by another action is rejected by setting tempInt to
-                        // -1. The capture then stays open until an unused key is pressed.
-                        // Re-pressing the row's own current key is allowed, because m equals
-                        // ActiveControl.
-                        for (; j < k; j++)
+                        if (l == tempInt && m != this.ActiveControl)
                         {
-                            int l = keys[j];
-                            if (l == tempInt && m != this.ActiveControl)
-                            {
-                                tempInt = -1;
-                                break;
-                            }
-                            m++;
+                            tempInt = -1;
+                            break;
                         }
+                        m++;
                     }
                     if (tempInt >= 0)
                     {
@@ -1211,23 +1171,22 @@ public class MenuScript : UnityEngine.MonoBehaviour
     public virtual void Inventory()
     {
         float guiAlpha = 1f;
-        float gAlpha;
         if (this.InvActive)
         {
             // The inventory fades to 0.15 rather than 0. guiAlpha also scales each group's height,
             // so panels unroll from the top as they appear.
             guiAlpha = UnityEngine.Mathf.SmoothStep(0.15f, 1, (UnityEngine.Time.time - this.InvStime) / this.AnimLength);
-            float gAlpha1 = UnityEngine.Mathf.SmoothStep(0, 1, (UnityEngine.Time.time - this.InvStime) / this.AnimLength);
+            float gAlpha = UnityEngine.Mathf.SmoothStep(0, 1, (UnityEngine.Time.time - this.InvStime) / this.AnimLength);
             UnityEngine.Color guiCol = UnityEngine.GUI.color;
-            guiCol.a = gAlpha = gAlpha1;
+            guiCol.a = gAlpha;
             UnityEngine.GUI.color = guiCol;
         }
         else
         {
             guiAlpha = UnityEngine.Mathf.SmoothStep(1, 0.05f, (UnityEngine.Time.time - this.InvEtime) / this.AnimLength);
-            float gAlpha2 = UnityEngine.Mathf.SmoothStep(1, 0, (UnityEngine.Time.time - this.InvEtime) / this.AnimLength);
+            float gAlpha = UnityEngine.Mathf.SmoothStep(1, 0, (UnityEngine.Time.time - this.InvEtime) / this.AnimLength);
             UnityEngine.Color guiCol = UnityEngine.GUI.color;
-            guiCol.a = gAlpha = gAlpha2;
+            guiCol.a = gAlpha;
             UnityEngine.GUI.color = guiCol;
         }
         // The shared HUD button style is changed for the inventory rows and reset to padding 22
@@ -1238,35 +1197,29 @@ public class MenuScript : UnityEngine.MonoBehaviour
         UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(fullWin.x, fullWin.y, 201, UnityEngine.Mathf.FloorToInt(206 * guiAlpha)), this.menuSkin.customStyles[3]);
         UnityEngine.GUI.Label(new UnityEngine.Rect(5, 5, 181, 32), "Quiver  " + (this.hud.Equip.Ammo[0] + this.hud.Equip.Ammo[1] + this.hud.Equip.Ammo[2]).ToString() + "/" + this.hud.Equip.ArrowMax.ToString(), this.hud.HUDskin.customStyles[3]);
         int tmpI = 0;
+        foreach (int n in this.hud.Equip.Ammo)
         {
-            int j = 0;
-            int[] ammo = this.hud.Equip.Ammo;
-            int k = ammo.Length;
-            for (; j < k; j++)
+            this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleLeft;
+            if (tmpI == 0)
             {
-                int n = ammo[j];
-                this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleLeft;
-                if (tmpI == 0)
-                {
-                    UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(5, 47 + 50 * tmpI, 48, 48), this.hud.Equip.AmmoImages48[0], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
-                    UnityEngine.GUI.Label(new UnityEngine.Rect(53, 47 + 50 * tmpI, 133, 48), "Stick", this.hud.HUDskin.button);
-                }
-                else
-                    if (tmpI == 1)
-                {
-                    UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(5, 47 + 50 * tmpI, 48, 48), this.hud.Equip.AmmoImages48[1], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
-                    UnityEngine.GUI.Label(new UnityEngine.Rect(53, 47 + 50 * tmpI + 10, 133, 48), "Wood", this.hud.HUDskin.button);
-                }
-                else
-                    if (tmpI == 2)
-                {
-                    UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(5, 47 + 50 * tmpI, 48, 48), this.hud.Equip.AmmoImages48[2], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
-                    UnityEngine.GUI.Label(new UnityEngine.Rect(53, 47 + 50 * tmpI + 10, 133, 48), "Metal", this.hud.HUDskin.button);
-                }
-                this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleRight;
-                UnityEngine.GUI.Label(new UnityEngine.Rect(53, 47 + 50 * tmpI + 10, 133, 48), ammo[j].ToString(), this.hud.HUDskin.button);
-                tmpI++;
+                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(5, 47 + 50 * tmpI, 48, 48), this.hud.Equip.AmmoImages48[0], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
+                UnityEngine.GUI.Label(new UnityEngine.Rect(53, 47 + 50 * tmpI, 133, 48), "Stick", this.hud.HUDskin.button);
             }
+            else
+                if (tmpI == 1)
+            {
+                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(5, 47 + 50 * tmpI, 48, 48), this.hud.Equip.AmmoImages48[1], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
+                UnityEngine.GUI.Label(new UnityEngine.Rect(53, 47 + 50 * tmpI + 10, 133, 48), "Wood", this.hud.HUDskin.button);
+            }
+            else
+                if (tmpI == 2)
+            {
+                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(5, 47 + 50 * tmpI, 48, 48), this.hud.Equip.AmmoImages48[2], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
+                UnityEngine.GUI.Label(new UnityEngine.Rect(53, 47 + 50 * tmpI + 10, 133, 48), "Metal", this.hud.HUDskin.button);
+            }
+            this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleRight;
+            UnityEngine.GUI.Label(new UnityEngine.Rect(53, 47 + 50 * tmpI + 10, 133, 48), n.ToString(), this.hud.HUDskin.button);
+            tmpI++;
         }
         UnityEngine.GUI.EndGroup();
         UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(fullWin.x, fullWin.y + 210, 201, UnityEngine.Mathf.FloorToInt(250 * guiAlpha)), this.menuSkin.customStyles[3]);
@@ -1275,59 +1228,45 @@ public class MenuScript : UnityEngine.MonoBehaviour
         // px per carried jar.
         this.InvJarScroll = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(5, 42, 193, 203), this.InvJarScroll, new UnityEngine.Rect(0, 0, 181, 220 + this.hud.Equip.Jars.length * 50), false, false);
         int iCounter = 0;
+        foreach (int n in this.hud.Equip.JarAmounts)
         {
-            int j = 0;
-            int[] jarAmounts = this.hud.Equip.JarAmounts;
-            int k = jarAmounts.Length;
-            for (; j < k; j++)
+            this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleLeft;
+            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 50 * iCounter, 48, 48), this.hud.Equip.JarImages48[iCounter], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
+            // Only a type with a non-zero amount opens the jar discard panel. Opening it
+            // closes the item discard and help panels and clears pending crafting.
+            if (UnityEngine.GUI.Button(new UnityEngine.Rect(48, 50 * iCounter, 133, 48), this.hud.Equip.JarTypes[iCounter], this.hud.HUDskin.button) && n > 0)
             {
-                int n = jarAmounts[j];
-                this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleLeft;
-                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 50 * iCounter, 48, 48), this.hud.Equip.JarImages48[iCounter], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
-                // Only a type with a non-zero amount opens the jar discard panel. Opening it
-                // closes the item discard and help panels and clears pending crafting.
-                if (UnityEngine.GUI.Button(new UnityEngine.Rect(48, 50 * iCounter, 133, 48), this.hud.Equip.JarTypes[iCounter], this.hud.HUDskin.button) && n > 0)
-                {
-                    this.InvDropJarActive = true;
-                    this.InvDropActive = false;
-                    this.InvKeyActive = false;
-                    this.InvDropItem = iCounter;
-                    this.InvDropAmount = 0;
-                    this.InvCreateScroll = UnityEngine.Vector2.zero;
-                    this.NewArrows = new int[3];
-                    this.NewJars = 0;
-                }
-                this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleRight;
-                // Entry 0 counts empty jars, shown as is. Other entries are total contents, shown
-                // as the whole jars needed: amount / JarMax, rounded up. If both are ints, the
-                // division truncates before CeilToInt.
-                if (iCounter == 0)
-                    UnityEngine.GUI.Label(new UnityEngine.Rect(48, 50 * iCounter, 133, 48), n.ToString(), this.hud.HUDskin.button);
-                else
-                    UnityEngine.GUI.Label(new UnityEngine.Rect(48, 50 * iCounter, 133, 48), UnityEngine.Mathf.CeilToInt(n / this.hud.Equip.JarMax[iCounter]).ToString(), this.hud.HUDskin.button);
-                iCounter++;
+                this.InvDropJarActive = true;
+                this.InvDropActive = false;
+                this.InvKeyActive = false;
+                this.InvDropItem = iCounter;
+                this.InvDropAmount = 0;
+                this.InvCreateScroll = UnityEngine.Vector2.zero;
+                this.NewArrows = new int[3];
+                this.NewJars = 0;
             }
+            this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleRight;
+            // Entry 0 counts empty jars, shown as is. Other entries are total contents, shown
+            // as the whole jars needed: amount / JarMax, rounded up. If both are ints, the
+            // division truncates before CeilToInt.
+            if (iCounter == 0)
+                UnityEngine.GUI.Label(new UnityEngine.Rect(48, 50 * iCounter, 133, 48), n.ToString(), this.hud.HUDskin.button);
+            else
+                UnityEngine.GUI.Label(new UnityEngine.Rect(48, 50 * iCounter, 133, 48), UnityEngine.Mathf.CeilToInt(n / this.hud.Equip.JarMax[iCounter]).ToString(), this.hud.HUDskin.button);
+            iCounter++;
         }
         this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleLeft;
         int w = 0;
-        IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.hud.Equip.Jars);
-        while (enumerator.MoveNext())
+        foreach (int[] cjar in this.hud.Equip.Jars)
         {
-            object current = enumerator.Current;
-            if (!(current is int[]))
-                current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(int[]));
-            int[] cjar = (int[])current;
             if (cjar[0] == 0)
             {
                 UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 220 + 50 * w, 48, 48), this.hud.Equip.JarImages48[cjar[0]], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, cjar);
             }
             else
             {
                 UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 220 + 50 * w, 48, 48), this.hud.Equip.JarImages48[cjar[0]], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, cjar);
                 UnityEngine.GUI.Label(new UnityEngine.Rect(48, 220 + 50 * w, 133, 48), cjar[1].ToString() + "/" + this.hud.Equip.JarMax[cjar[0]].ToString(), this.hud.HUDskin.button);
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, cjar);
             }
             w++;
         }
@@ -1338,43 +1277,34 @@ public class MenuScript : UnityEngine.MonoBehaviour
         this.InvScroll = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(5, 48, 193, 407), this.InvScroll, new UnityEngine.Rect(0, 0, 181, 400), false, false);
         int tmpIndex = 0;
         int itemCount = 0;
+        foreach (int n in this.hud.Equip.Items)
         {
-            int j = 0;
-            int[] items = this.hud.Equip.Items;
-            int k = items.Length;
-            for (; j < k; j++)
+            string name = this.hud.Equip.TypeNames[tmpIndex][0];
+            // Jar contents are also in Items/TypeNames but are skipped here, since they appear
+            // in the jar panel. itemCount spaces only the shown rows, while tmpIndex keeps the
+            // true Items index.
+            if (this.hud.Equip.FindJarType(name) == -1)
             {
-                int n = items[j];
-                object typeName = this.hud.Equip.TypeNames[tmpIndex][0];
-                if (!(typeName is string))
-                    typeName = Boo.Lang.Runtime.RuntimeServices.Coerce(typeName, typeof(string));
-                string name = (string)typeName;
-                // Jar contents are also in Items/TypeNames but are skipped here, since they appear
-                // in the jar panel. itemCount spaces only the shown rows, while tmpIndex keeps the
-                // true Items index.
-                if (this.hud.Equip.FindJarType(name) == -1)
+                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 50 * itemCount, 48, 48), this.hud.Equip.ItemImages48[tmpIndex], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
+                this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleLeft;
+                // Discarding is blocked during tutorial sections 12 and 13, apparently so
+                // tutorial materials stay available.
+                if (UnityEngine.GUI.Button(new UnityEngine.Rect(48, 50 * itemCount, 133, 48), name, this.hud.HUDskin.button) && n > 0 && this.hud.TutScript.TutorialSection != 12 && this.hud.TutScript.TutorialSection != 13)
                 {
-                    UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 50 * itemCount, 48, 48), this.hud.Equip.ItemImages48[tmpIndex], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
-                    this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleLeft;
-                    // Discarding is blocked during tutorial sections 12 and 13, apparently so
-                    // tutorial materials stay available.
-                    if (UnityEngine.GUI.Button(new UnityEngine.Rect(48, 50 * itemCount, 133, 48), name, this.hud.HUDskin.button) && n > 0 && this.hud.TutScript.TutorialSection != 12 && this.hud.TutScript.TutorialSection != 13)
-                    {
-                        this.InvDropActive = true;
-                        this.InvDropJarActive = false;
-                        this.InvKeyActive = false;
-                        this.InvDropItem = tmpIndex;
-                        this.InvDropAmount = 0;
-                        this.InvCreateScroll = UnityEngine.Vector2.zero;
-                        this.NewArrows = new int[3];
-                        this.NewJars = 0;
-                    }
-                    this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleRight;
-                    UnityEngine.GUI.Label(new UnityEngine.Rect(48, 50 * itemCount, 133, 48), n.ToString(), this.hud.HUDskin.button);
-                    itemCount++;
+                    this.InvDropActive = true;
+                    this.InvDropJarActive = false;
+                    this.InvKeyActive = false;
+                    this.InvDropItem = tmpIndex;
+                    this.InvDropAmount = 0;
+                    this.InvCreateScroll = UnityEngine.Vector2.zero;
+                    this.NewArrows = new int[3];
+                    this.NewJars = 0;
                 }
-                tmpIndex++;
+                this.hud.HUDskin.button.alignment = UnityEngine.TextAnchor.MiddleRight;
+                UnityEngine.GUI.Label(new UnityEngine.Rect(48, 50 * itemCount, 133, 48), n.ToString(), this.hud.HUDskin.button);
+                itemCount++;
             }
+            tmpIndex++;
         }
         UnityEngine.GUI.EndScrollView();
         UnityEngine.GUI.EndGroup();
@@ -1588,10 +1518,7 @@ public class MenuScript : UnityEngine.MonoBehaviour
         {
             UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(5, 5, 181, 313));
             UnityEngine.GUI.Label(new UnityEngine.Rect(0, 0, 181, 25), "Discard", this.hud.HUDskin.customStyles[5]);
-            object dropName = this.hud.Equip.TypeNames[(int)this.InvDropItem][0];
-            if (!(dropName is string))
-                dropName = Boo.Lang.Runtime.RuntimeServices.Coerce(dropName, typeof(string));
-            string name = (string)dropName;
+            string name = this.hud.Equip.TypeNames[(int)this.InvDropItem][0];
             UnityEngine.GUI.Label(new UnityEngine.Rect(0, 106, 181, 25), name, this.hud.HUDskin.customStyles[5]);
             UnityEngine.GUI.Label(new UnityEngine.Rect(0, 132, 181, 25), this.InvDropAmount.ToString(), this.hud.HUDskin.customStyles[5]);
             UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 157, 48, 48), this.hud.Equip.ItemImages48[(int)this.InvDropItem], UnityEngine.ScaleMode.StretchToFill, true, 1.0f);
@@ -1729,10 +1656,7 @@ public class MenuScript : UnityEngine.MonoBehaviour
                     int dcounter = 0;
                     for (; this.InvDropAmount > 0; )
                     {
-                        object jarEntry = this.hud.Equip.Jars[dcounter];
-                        if (!(jarEntry is int[]))
-                            jarEntry = Boo.Lang.Runtime.RuntimeServices.Coerce(jarEntry, typeof(int[]));
-                        int[] djar = (int[])jarEntry;
+                        int[] djar = (int[])this.hud.Equip.Jars[dcounter];
                         if (djar[0] == 0)
                         {
                             this.hud.Equip.Jars.RemoveAt(dcounter);
@@ -1766,10 +1690,7 @@ public class MenuScript : UnityEngine.MonoBehaviour
                     for (; this.InvDropAmount > 0; )
                     {
                         int lastJar = this.hud.Equip.returnLowestJarAmount((int)this.InvDropItem);
-                        object lowestJar = this.hud.Equip.Jars[lastJar];
-                        if (!(lowestJar is int[]))
-                            lowestJar = Boo.Lang.Runtime.RuntimeServices.Coerce(lowestJar, typeof(int[]));
-                        int[] tjar = (int[])lowestJar;
+                        int[] tjar = (int[])this.hud.Equip.Jars[lastJar];
                         if (tjar[1] <= this.InvDropAmount)
                         {
                             this.InvDropAmount -= tjar[1];
@@ -1818,15 +1739,9 @@ public class MenuScript : UnityEngine.MonoBehaviour
         UnityEngine.GUILayout.EndArea();
         UnityEngine.GUI.EndGroup();
         // Full opacity is restored so GUI drawn after the inventory is not left faded.
-        float tAlpha = 1f;
         UnityEngine.Color guiCl = UnityEngine.GUI.color;
-        guiCl.a = tAlpha;
+        guiCl.a = 1f;
         UnityEngine.GUI.color = guiCl;
-    }
-    
-    // No hay nada que hacer
-    public virtual void Main()
-    {
     }
     
 }
