@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Wildlife behaviour: wanders, stands, avoids obstacles, flees from the player and hits, takes
@@ -134,24 +132,18 @@ public class EupBrain : MonoBehaviour
     /// </summary>
     public virtual void BeenHit (float damage)
     {
-        object p;
-        Transform[] a;
+        Transform[] hitArrow;
         bool multiHitFound;
         int hitIndex;
         int i;
 
-        p = this.hitArrows[this.hitArrows.length - 1];
-        if (!(p is Transform[])) {
-            p = RuntimeServices.Coerce(p, typeof(Transform[]));
-        }
-
-        a = (Transform[])p;
+        hitArrow = (Transform[])this.hitArrows[this.hitArrows.length - 1];
         if (this.OnFire) {
-            a[0].SendMessage("noFire", SendMessageOptions.DontRequireReceiver);
+            hitArrow[0].SendMessage("noFire", SendMessageOptions.DontRequireReceiver);
         }
 
         if (this.Poisoned) {
-            a[0].SendMessage("noPoison", SendMessageOptions.DontRequireReceiver);
+            hitArrow[0].SendMessage("noPoison", SendMessageOptions.DontRequireReceiver);
         }
 
         // hitIndex counts the names before the first match, so it indexes multiHitPerc in step
@@ -160,7 +152,7 @@ public class EupBrain : MonoBehaviour
         hitIndex = 0;
         i = 0;
         while (i < this.multiHit.Length) {
-            if (this.multiHit[i] == a[1].name) {
+            if (this.multiHit[i] == hitArrow[1].name) {
                 multiHitFound = true;
             }
 
@@ -168,7 +160,7 @@ public class EupBrain : MonoBehaviour
                 hitIndex += 1;
             }
 
-            i = checked ((i + 1));
+            i++;
         }
 
         if (multiHitFound) {
@@ -182,7 +174,7 @@ public class EupBrain : MonoBehaviour
 
         this.HitPoints -= damage;
         // A head shot kills outright whatever damage remains.
-        if (a[1].name == this.headShot) {
+        if (hitArrow[1].name == this.headShot) {
             this.HitPoints = 0f;
         }
 
@@ -262,26 +254,15 @@ public class EupBrain : MonoBehaviour
 
     public virtual void Die ()
     {
-        Transform[] arrow;
-        object current;
-        Transform b;
+        Transform ragdoll;
         Component[] ragParts;
         Component[] ownParts;
         int j;
-        IEnumerator enumerator;
 
         // Unparent every arrow first so none are destroyed with this object.
-        enumerator = UnityRuntimeServices.GetEnumerator(this.hitArrows);
-        while (enumerator.MoveNext()) {
-            current = enumerator.Current;
-            if (!(current is Transform[])) {
-                current = RuntimeServices.Coerce(current, typeof(Transform[]));
-            }
-
-            arrow = (Transform[])current;
+        foreach (Transform[] arrow in this.hitArrows) {
             if (arrow[0]) {
                 arrow[0].parent = null;
-                UnityRuntimeServices.Update(enumerator, arrow);
             }
         }
 
@@ -289,43 +270,34 @@ public class EupBrain : MonoBehaviour
         this.PoisonSmoke.parent = null;
         // Bones are paired by index, so the ragdoll prefab must have the same Transform hierarchy
         // order as the live creature.
-        b = (Transform)UnityEngine.Object.Instantiate(this.Rag, this.transform.position, this.transform.rotation);
-        ragParts = b.GetComponentsInChildren(typeof(Transform));
+        ragdoll = (Transform)UnityEngine.Object.Instantiate(this.Rag, this.transform.position, this.transform.rotation);
+        ragParts = ragdoll.GetComponentsInChildren(typeof(Transform));
         ownParts = this.transform.GetComponentsInChildren(typeof(Transform));
         j = 0;
         while (j < ragParts.Length) {
             ragParts[j].transform.position = ownParts[j].transform.position;
             ragParts[j].transform.localRotation = ownParts[j].transform.localRotation;
-            enumerator = UnityRuntimeServices.GetEnumerator(this.hitArrows);
-            while (enumerator.MoveNext()) {
-                current = enumerator.Current;
-                if (!(current is Transform[])) {
-                    current = RuntimeServices.Coerce(current, typeof(Transform[]));
-                }
-
-                arrow = (Transform[])current;
+            foreach (Transform[] arrow in this.hitArrows) {
                 if (arrow[1].name == ragParts[j].transform.name) {
                     if (arrow[0]) {
                         arrow[0].parent = ragParts[j].transform;
-                        UnityRuntimeServices.Update(enumerator, arrow);
                         if (ragParts[j].rigidbody) {
                             // Only the arrow that landed last transfers its velocity, as an
                             // impulse at the point where it stuck.
                             if (RuntimeServices.EqualityOperator(arrow, this.hitArrows[this.hitArrows.length - 1])) {
                                 ragParts[j].rigidbody.AddForceAtPosition(this.endVelocity, arrow[0].position, ForceMode.Impulse);
-                                UnityRuntimeServices.Update(enumerator, arrow);
                             }
                         }
                     }
                 }
             }
 
-            j = checked ((j + 1));
+            j++;
         }
 
         DeadAnimal deadAnimal;
 
-        deadAnimal = (DeadAnimal)b.GetComponent(typeof(DeadAnimal));
+        deadAnimal = (DeadAnimal)ragdoll.GetComponent(typeof(DeadAnimal));
         deadAnimal.Flames = this.Flames;
         deadAnimal.FlameLamp = this.FlameLamp;
         deadAnimal.PoisonSmoke = this.PoisonSmoke;
@@ -379,10 +351,7 @@ public class EupBrain : MonoBehaviour
 
     public virtual void FixedUpdate ()
     {
-        bool f;
-
-        f = this.Walking;
-        if (f && !(this.paused)) {
+        if (this.Walking && !(this.paused)) {
             if (this.Avoiding) {
                 this.avoiding();
             } else {
@@ -394,11 +363,11 @@ public class EupBrain : MonoBehaviour
                 }
             }
 
-            float raycastMask;
+            float currentNoticeDistance;
 
-            // Despite its name this holds a distance: how close the player must be to keep the
-            // creature moving, four times noticeDistance while running.
-            raycastMask = this.noticeDistance;
+            // How close the player must be to keep the creature moving, four times
+            // noticeDistance while running.
+            currentNoticeDistance = this.noticeDistance;
             if (!(this.Running)) {
                 if (this.currentSpeed != this.WalkSpeed) {
                     // Speed eases from lastSpeed toward the target as currentSpeedTme goes from 0
@@ -412,12 +381,12 @@ public class EupBrain : MonoBehaviour
                     this.currentSpeedTme += Time.deltaTime * 2f;
                 }
 
-                raycastMask = this.noticeDistance * 4f;
+                currentNoticeDistance = this.noticeDistance * 4f;
             }
 
             this.walking();
             this.walkingTme -= Time.deltaTime;
-            if (this.walkingTme > 0f || Vector3.Distance(this.Player.position, this.transform.position) < raycastMask) {
+            if (this.walkingTme > 0f || Vector3.Distance(this.Player.position, this.transform.position) < currentNoticeDistance) {
                 // The walk timer only refills when the player is within noticeDistance, so a
                 // nearby player keeps the creature moving.
                 if (Vector3.Distance(this.Player.position, this.transform.position) <= this.noticeDistance) {
@@ -440,8 +409,7 @@ public class EupBrain : MonoBehaviour
                 this.currentSpeedTme = 0f;
             }
         } else {
-            f = this.Standing;
-            if (f) {
+            if (this.Standing) {
                 // The back-and-forth nudge keeps the CharacterController applying gravity while
                 // the creature stands still.
                 this.CC.SimpleMove(Vector3.forward * 0.01f);
@@ -484,7 +452,7 @@ public class EupBrain : MonoBehaviour
                     if (!(this.Walking) && !(this.animation.IsPlaying(this.currentClip)) && !(this.currentSpeed > 0f)) {
                         // Picks a random idle clip from Anims when nothing else is playing and the
                         // creature has stopped.
-                        this.currentClip = (string)this.Anims[UnityEngine.Random.Range(0, this.Anims.Length)];
+                        this.currentClip = this.Anims[UnityEngine.Random.Range(0, this.Anims.Length)];
                         this.animation.Play(this.currentClip);
                     }
                 }
@@ -494,28 +462,28 @@ public class EupBrain : MonoBehaviour
 
     public virtual void LookForward ()
     {
-        RaycastHit vector;
-        Vector3 p;
+        RaycastHit hit;
+        Vector3 capsuleStart;
         Vector3 transformDirection;
         Vector3 eyePoint;
         Vector3 sideDirection;
 
-        vector = default(RaycastHit);
+        hit = default(RaycastHit);
         if (!(this.Avoiding) && this.Walking) {
-            p = this.transform.TransformPoint(this.raySpread, this.rayHeight, 0f);
+            capsuleStart = this.transform.TransformPoint(this.raySpread, this.rayHeight, 0f);
             transformDirection = this.transform.TransformDirection(Vector3.forward);
             // Layer 8192 is tested by a separate centre ray as well as the capsule sweep.
-            if (UnityEngine.Physics.CapsuleCast(p, this.transform.TransformPoint(-this.raySpread, this.rayHeight, 0f), this.raydius, transformDirection, out vector, this.avoidDist, this.layerMask) || UnityEngine.Physics.Raycast(this.transform.TransformPoint(new Vector3(0f, this.rayHeight, 0f)), this.transform.TransformDirection(Vector3.forward), this.avoidDist, 8192)) {
+            if (UnityEngine.Physics.CapsuleCast(capsuleStart, this.transform.TransformPoint(-this.raySpread, this.rayHeight, 0f), this.raydius, transformDirection, out hit, this.avoidDist, this.layerMask) || UnityEngine.Physics.Raycast(this.transform.TransformPoint(new Vector3(0f, this.rayHeight, 0f)), this.transform.TransformDirection(Vector3.forward), this.avoidDist, 8192)) {
                 eyePoint = this.transform.TransformPoint(new Vector3(0f, this.rayHeight, 0f));
                 sideDirection = this.transform.TransformDirection(Vector3.right);
                 // Turns away from the side that is blocked or where the obstacle lies; when both
                 // sides are clear and it lies dead ahead the direction is random.
-                if (UnityEngine.Physics.Raycast(eyePoint, sideDirection, 4f, this.layerMask) || !(this.transform.InverseTransformPoint(vector.point).x <= 0f)) {
+                if (UnityEngine.Physics.Raycast(eyePoint, sideDirection, 4f, this.layerMask) || !(this.transform.InverseTransformPoint(hit.point).x <= 0f)) {
                     this.avoidRight = false;
                 } else {
                     eyePoint = this.transform.TransformPoint(new Vector3(0f, this.rayHeight, 0f));
                     sideDirection = this.transform.TransformDirection(-Vector3.right);
-                    if (UnityEngine.Physics.Raycast(eyePoint, sideDirection, 4f, this.layerMask) || !(this.transform.InverseTransformPoint(vector.point).x >= 0f)) {
+                    if (UnityEngine.Physics.Raycast(eyePoint, sideDirection, 4f, this.layerMask) || !(this.transform.InverseTransformPoint(hit.point).x >= 0f)) {
                         this.avoidRight = true;
                     } else {
                         if (UnityEngine.Random.value <= 0.5f) {
@@ -530,11 +498,11 @@ public class EupBrain : MonoBehaviour
             }
         } else {
             if (this.Avoiding && this.Walking) {
-                p = this.transform.TransformPoint(this.raySpread, this.rayHeight, 0f);
+                capsuleStart = this.transform.TransformPoint(this.raySpread, this.rayHeight, 0f);
                 transformDirection = this.transform.TransformDirection(Vector3.forward);
                 // Stopping the avoidance needs 2 units more clearance than starting it, so the
                 // creature does not flip back and forth at the edge.
-                if (!UnityEngine.Physics.CapsuleCast(p, this.transform.TransformPoint(-this.raySpread, this.rayHeight, 0f), this.raydius, transformDirection, out vector, this.avoidDist + 2f, this.layerMask)) {
+                if (!UnityEngine.Physics.CapsuleCast(capsuleStart, this.transform.TransformPoint(-this.raySpread, this.rayHeight, 0f), this.raydius, transformDirection, out hit, this.avoidDist + 2f, this.layerMask)) {
                     eyePoint = this.transform.TransformPoint(new Vector3(0f, this.rayHeight, 0f));
                     transformDirection = this.transform.TransformDirection(Vector3.forward);
                     if (!UnityEngine.Physics.Raycast(eyePoint, transformDirection, this.avoidDist + 2f, 8192)) {
