@@ -47,7 +47,7 @@ public class MelochBrain : MonoBehaviour
     public float DefaultMultiHitPerc = 0.5f;
     public string headShot;
     private int layerMask = 14337;
-    private int AlayerMask = 12289;
+    private int AttackLayerMask = 12289;
     private bool paused;
     public string walkAnim = "Walking";
     public string standAnim = "Standing";
@@ -153,7 +153,7 @@ public class MelochBrain : MonoBehaviour
 		        Walking = false;
 		        // With currentSpeedTme at 0 this Lerp returns lastSpeed, so the run speed ramps up
 		        // from the current walking speed instead of jumping.
-		        currentSpeed = Mathf.Lerp(lastSpeed, (float) RunSpeed, currentSpeedTme);
+		        currentSpeed = Mathf.Lerp(lastSpeed, RunSpeed, currentSpeedTme);
 		    }
 		    else
 		    {
@@ -223,14 +223,11 @@ public class MelochBrain : MonoBehaviour
 	public virtual void Die() {
 		// Arrows are unparented first so that destroying this object below does not take them with
 		// it.
-		var arrowEnum = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(hitArrows);
-		while (arrowEnum.MoveNext())
+		foreach (Transform[] hitArrow in hitArrows)
 		{
-		    var hitArrow = (Transform[]) RuntimeServices.Coerce(arrowEnum.Current, typeof(Transform[]));
 		    if (hitArrow[0])
 		    {
 		        hitArrow[0].parent = null;
-		        UnityScript.Lang.UnityRuntimeServices.Update(arrowEnum, hitArrow);
 		    }
 		}
 		// Effects are detached before the ragdoll is built and the body destroyed, then reattached
@@ -241,47 +238,42 @@ public class MelochBrain : MonoBehaviour
 		// The ragdoll and the living model are matched by index in GetComponentsInChildren order.
 		// This assumes both hierarchies have the same bones in the same order, and the ragdoll may
 		// not have more transforms than the body or the lookup throws.
-		var oldBones = newRag.GetComponentsInChildren(typeof(Transform));
-		var newBones = transform.GetComponentsInChildren(typeof(Transform));
-		var i = 0;
-		for (i = 0; i < oldBones.Length; i++)
+		var ragBones = newRag.GetComponentsInChildren(typeof(Transform));
+		var ownBones = transform.GetComponentsInChildren(typeof(Transform));
+		for (var i = 0; i < ragBones.Length; i++)
 		{
-		    oldBones[i].transform.position = newBones[i].transform.position;
-		    oldBones[i].transform.localRotation = newBones[i].transform.localRotation;
-		    var boneArrowEnum = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(hitArrows);
-		    while (boneArrowEnum.MoveNext())
+		    ragBones[i].transform.position = ownBones[i].transform.position;
+		    ragBones[i].transform.localRotation = ownBones[i].transform.localRotation;
+		    foreach (Transform[] arrowInfo in hitArrows)
 		    {
-		        var arrowInfo = (Transform[]) RuntimeServices.Coerce(boneArrowEnum.Current, typeof(Transform[]));
 		        // Each arrow is moved to the ragdoll bone whose name matches the part it hit. Only
 		        // the arrow from the final hit pushes its bone, with the last velocity set by
 		        // ArrowVel applied as an impulse at the arrow's position.
-		        if (arrowInfo[1].name == oldBones[i].transform.name && arrowInfo[0])
+		        if (arrowInfo[1].name == ragBones[i].transform.name && arrowInfo[0])
 		        {
-		            arrowInfo[0].parent = oldBones[i].transform;
-		            UnityScript.Lang.UnityRuntimeServices.Update(boneArrowEnum, arrowInfo);
-		            if (oldBones[i].rigidbody && RuntimeServices.EqualityOperator(arrowInfo, hitArrows[(hitArrows.length - 1)]))
+		            arrowInfo[0].parent = ragBones[i].transform;
+		            if (ragBones[i].rigidbody && RuntimeServices.EqualityOperator(arrowInfo, hitArrows[(hitArrows.length - 1)]))
 		            {
-		                oldBones[i].rigidbody.AddForceAtPosition(endVelocity, arrowInfo[0].position, ForceMode.Impulse);
-		                UnityScript.Lang.UnityRuntimeServices.Update(boneArrowEnum, arrowInfo);
+		                ragBones[i].rigidbody.AddForceAtPosition(endVelocity, arrowInfo[0].position, ForceMode.Impulse);
 		            }
 		        }
 		    }
 		}
-		var RagBrain = (DeadAnimal) newRag.GetComponent(typeof(DeadAnimal));
-		RagBrain.Flames = Flames;
-		RagBrain.FlameLamp = FlameLamp;
-		RagBrain.PoisonSmoke = PoisonSmoke;
+		var deadAnimal = (DeadAnimal) newRag.GetComponent(typeof(DeadAnimal));
+		deadAnimal.Flames = Flames;
+		deadAnimal.FlameLamp = FlameLamp;
+		deadAnimal.PoisonSmoke = PoisonSmoke;
 		// Burning and poisoning carry over to the ragdoll with their elapsed and maximum times, so
 		// the effects finish on schedule after death.
-		RagBrain.OnFire = Flames.particleSystem.isPlaying;
-		RagBrain.Poisoned = PoisonSmoke.particleSystem.isPlaying;
-		RagBrain.fireTme = fireTme;
-		RagBrain.poisonTme = poisonTme;
-		RagBrain.fireMax = fireMax;
-		RagBrain.poisonMax = poisonMax;
-		RagBrain.Player = Player;
-		Flames.parent = RagBrain.rootBone;
-		PoisonSmoke.parent = RagBrain.rootBone;
+		deadAnimal.OnFire = Flames.particleSystem.isPlaying;
+		deadAnimal.Poisoned = PoisonSmoke.particleSystem.isPlaying;
+		deadAnimal.fireTme = fireTme;
+		deadAnimal.poisonTme = poisonTme;
+		deadAnimal.fireMax = fireMax;
+		deadAnimal.poisonMax = poisonMax;
+		deadAnimal.Player = Player;
+		Flames.parent = deadAnimal.rootBone;
+		PoisonSmoke.parent = deadAnimal.rootBone;
 		// Dead is set before Destroy. The Dead checks in BeenHit and Update stop Die from running
 		// again during the same frame.
 		Dead = true;
@@ -314,17 +306,16 @@ public class MelochBrain : MonoBehaviour
 	}
 
 	public virtual void FixedUpdate() {
-		var mthis = this;
 		// This is the state machine. Walking (with Running meaning fleeing), Standing, Chasing and
 		// Attacking are meant to be exclusive by branch order, but Running is a sub-flag of
 		// Walking.
 		if (Walking && !paused)
 		{
 		    if (Avoiding)
-		        mthis.avoiding();
+		        avoiding();
 		    else
 		    {
-		        mthis.rotating();
+		        rotating();
 		        rotatingTme = rotatingTme - Time.deltaTime;
 		        if (rotatingTme <= 0)
 		        {
@@ -345,11 +336,11 @@ public class MelochBrain : MonoBehaviour
 		            lastSpeed = currentSpeed;
 		            animation.CrossFade(runAnim, 0.7f);
 		            currentSpeedTme = 0;
-		            currentSpeed = Mathf.Lerp(lastSpeed, (float) RunSpeed, currentSpeedTme);
+		            currentSpeed = Mathf.Lerp(lastSpeed, RunSpeed, currentSpeedTme);
 		        }
 		        else
 		        {
-		            currentSpeed = Mathf.Lerp(lastSpeed, (float) WalkSpeed, currentSpeedTme);
+		            currentSpeed = Mathf.Lerp(lastSpeed, WalkSpeed, currentSpeedTme);
 		            currentSpeedTme = currentSpeedTme + Time.deltaTime;
 		            // The player can only be noticed while walking calmly, not while fleeing.
 		            if (Vector3.Distance(Player.position, transform.position) <= noticeDistance && !Running)
@@ -361,18 +352,18 @@ public class MelochBrain : MonoBehaviour
 		                currentSpeedTme = 0;
 		                animation.CrossFade(runAnim, 0.7f);
 		                Walking = false;
-		                currentSpeed = Mathf.Lerp(lastSpeed, (float) RunSpeed, currentSpeedTme);
+		                currentSpeed = Mathf.Lerp(lastSpeed, RunSpeed, currentSpeedTme);
 		            }
 		        }
 		    }
 		    else
 		    {
-		        currentSpeed = Mathf.Lerp(lastSpeed, (float) RunSpeed, currentSpeedTme);
+		        currentSpeed = Mathf.Lerp(lastSpeed, RunSpeed, currentSpeedTme);
 		        // Speed ramps twice as fast when running, so the Lerp from lastSpeed reaches
 		        // RunSpeed after 0.5 seconds.
 		        currentSpeedTme = currentSpeedTme + (Time.deltaTime * 2);
 		    }
-		    mthis.walking();
+		    walking();
 		    walkingTme = walkingTme - Time.deltaTime;
 		    if (walkingTme <= 0)
 		    {
@@ -415,7 +406,7 @@ public class MelochBrain : MonoBehaviour
 		        {
 		            currentSpeed = Mathf.Lerp(lastSpeed, 0, currentSpeedTme);
 		            currentSpeedTme = currentSpeedTme + Time.deltaTime;
-		            mthis.walking();
+		            walking();
 		        }
 		        if (Vector3.Distance(Player.position, transform.position) <= noticeDistance)
 		        {
@@ -457,20 +448,19 @@ public class MelochBrain : MonoBehaviour
 		        // end.
 		        if (!Walking && !Chasing && !Attacking && !animation.IsPlaying(currentClip) && currentSpeed <= 0)
 		        {
-		            currentClip = Anims[UnityEngine.Random.Range(0, ((Array) Anims).Length)];
+		            currentClip = Anims[UnityEngine.Random.Range(0, Anims.Length)];
 		            animation.Play(currentClip);
 		        }
 		    }
 		}
 		else if (Chasing)
-		    mthis.ChaseMode();
+		    ChaseMode();
 		else
 		    if (Attacking)
-		        mthis.AttackMode();
+		        AttackMode();
 	}
 
 	private void ChaseMode() {
-		var mthis = this;
 		if (!Avoiding)
 		{
 		    // The target is flattened to this creature's height so that it only yaws toward the
@@ -479,8 +469,8 @@ public class MelochBrain : MonoBehaviour
 		    transform.rotation = Quaternion.Slerp(transform.rotation, targetLookAt, Time.deltaTime * 4);
 		}
 		else
-		    mthis.avoiding();
-		currentSpeed = Mathf.Lerp(lastSpeed, (float) RunSpeed, currentSpeedTme);
+		    avoiding();
+		currentSpeed = Mathf.Lerp(lastSpeed, RunSpeed, currentSpeedTme);
 		currentSpeedTme = currentSpeedTme + (Time.deltaTime * 2);
 		CC.SimpleMove((transform.TransformDirection(Vector3.forward) * currentSpeed));
 		if (HitChase)
@@ -498,7 +488,7 @@ public class MelochBrain : MonoBehaviour
 		{
 		    AttackAnimTme = 0;
 		    AttackHit = 0;
-		    currentClip = AttackAnims[UnityEngine.Random.Range(0, ((Array) AttackAnims).Length)];
+		    currentClip = AttackAnims[UnityEngine.Random.Range(0, AttackAnims.Length)];
 		    animation.CrossFade(currentClip, 0.5f);
 		    Chasing = false;
 		    Attacking = true;
@@ -514,7 +504,7 @@ public class MelochBrain : MonoBehaviour
 		        Walking = true;
 		        walkingTme = UnityEngine.Random.Range(walkingMinMax[0], walkingMinMax[1]);
 		        animation.CrossFade(walkAnim, 0.7f);
-		        currentClip = Anims[UnityEngine.Random.Range(0, ((Array) Anims).Length)];
+		        currentClip = Anims[UnityEngine.Random.Range(0, Anims.Length)];
 		        lastSpeed = currentSpeed;
 		        currentSpeedTme = 0;
 		    }
@@ -532,8 +522,8 @@ public class MelochBrain : MonoBehaviour
 		    lastSpeed = currentSpeed;
 		    animation.CrossFade(runAnim, 0.7f);
 		    currentSpeedTme = 0;
-		    currentSpeed = Mathf.Lerp(lastSpeed, (float) RunSpeed, currentSpeedTme);
-		    currentClip = Anims[UnityEngine.Random.Range(0, ((Array) Anims).Length)];
+		    currentSpeed = Mathf.Lerp(lastSpeed, RunSpeed, currentSpeedTme);
+		    currentClip = Anims[UnityEngine.Random.Range(0, Anims.Length)];
 		}
 	}
 
@@ -584,7 +574,7 @@ public class MelochBrain : MonoBehaviour
 		// it.
 		if (!animation.IsPlaying(currentClip))
 		{
-		    currentClip = AttackAnims[UnityEngine.Random.Range(0, ((Array) AttackAnims).Length)];
+		    currentClip = AttackAnims[UnityEngine.Random.Range(0, AttackAnims.Length)];
 		    animation.Play(currentClip);
 		    AttackAnimTme = 0;
 		    AttackHit = 0;
@@ -607,8 +597,8 @@ public class MelochBrain : MonoBehaviour
 		    lastSpeed = currentSpeed;
 		    animation.CrossFade(runAnim, 0.7f);
 		    currentSpeedTme = 0;
-		    currentSpeed = Mathf.Lerp(lastSpeed, (float) RunSpeed, currentSpeedTme);
-		    currentClip = Anims[UnityEngine.Random.Range(0, ((Array) Anims).Length)];
+		    currentSpeed = Mathf.Lerp(lastSpeed, RunSpeed, currentSpeedTme);
+		    currentClip = Anims[UnityEngine.Random.Range(0, Anims.Length)];
 		}
 	}
 
@@ -656,11 +646,11 @@ public class MelochBrain : MonoBehaviour
 		{
 		    // While chasing, an obstacle only counts if it is closer than the player, so the
 		    // player is not treated as something to steer around.
-		    if ((Physics.CapsuleCast(transform.TransformPoint(raySpread, rayHeight, 0), transform.TransformPoint(-raySpread, rayHeight, 0), raydius, transform.TransformDirection(Vector3.forward), out hit, AttackAvoidDist, AlayerMask) || Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.forward), AttackAvoidDist, 8192)) && Vector3.Distance(transform.position, hit.point) < Vector3.Distance(transform.position, Player.position))
+		    if ((Physics.CapsuleCast(transform.TransformPoint(raySpread, rayHeight, 0), transform.TransformPoint(-raySpread, rayHeight, 0), raydius, transform.TransformDirection(Vector3.forward), out hit, AttackAvoidDist, AttackLayerMask) || Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.forward), AttackAvoidDist, 8192)) && Vector3.Distance(transform.position, hit.point) < Vector3.Distance(transform.position, Player.position))
 		    {
-		        if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.right), 4, AlayerMask) || transform.InverseTransformPoint(hit.point).x > 0)
+		        if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.right), 4, AttackLayerMask) || transform.InverseTransformPoint(hit.point).x > 0)
 		            avoidRight = false;
-		        else if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(-Vector3.right), 4, AlayerMask) || transform.InverseTransformPoint(hit.point).x < 0)
+		        else if (Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(-Vector3.right), 4, AttackLayerMask) || transform.InverseTransformPoint(hit.point).x < 0)
 		            avoidRight = true;
 		        else if (UnityEngine.Random.value > 0.5f)
 		            avoidRight = true;
@@ -672,7 +662,7 @@ public class MelochBrain : MonoBehaviour
 		}
 		else if (Avoiding)
 		{
-		    if ((Physics.CapsuleCast(transform.TransformPoint(raySpread, rayHeight, 0), transform.TransformPoint(-raySpread, rayHeight, 0), raydius, transform.TransformDirection(Vector3.forward), out hit, AttackAvoidDist + 2, AlayerMask) || Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.forward), AttackAvoidDist + 2, 8192)))
+		    if ((Physics.CapsuleCast(transform.TransformPoint(raySpread, rayHeight, 0), transform.TransformPoint(-raySpread, rayHeight, 0), raydius, transform.TransformDirection(Vector3.forward), out hit, AttackAvoidDist + 2, AttackLayerMask) || Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.forward), AttackAvoidDist + 2, 8192)))
 		        AttackAvoidRot = true;
 		    else
 		    {
@@ -682,14 +672,14 @@ public class MelochBrain : MonoBehaviour
 		        // the obstacle.
 		        if (avoidRight)
 		        {
-		            if (!(Physics.CapsuleCast(transform.TransformPoint(0, rayHeight, raySpread), transform.TransformPoint(0, rayHeight, -raySpread), raydius, transform.TransformDirection(-Vector3.right), out hit, AttackAvoidDist + 2, AlayerMask) || Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(-Vector3.right), AttackAvoidDist + 2, 8192)))
+		            if (!(Physics.CapsuleCast(transform.TransformPoint(0, rayHeight, raySpread), transform.TransformPoint(0, rayHeight, -raySpread), raydius, transform.TransformDirection(-Vector3.right), out hit, AttackAvoidDist + 2, AttackLayerMask) || Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(-Vector3.right), AttackAvoidDist + 2, 8192)))
 		            {
 		                Avoiding = false;
 		                rotAngle = transform.rotation.eulerAngles;
 		            }
 		        }
 		        else
-		            if (!(Physics.CapsuleCast(transform.TransformPoint(0, rayHeight, raySpread), transform.TransformPoint(0, rayHeight, -raySpread), raydius, transform.TransformDirection(Vector3.right), out hit, AttackAvoidDist + 2, AlayerMask) || Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.right), AttackAvoidDist + 2, 8192)))
+		            if (!(Physics.CapsuleCast(transform.TransformPoint(0, rayHeight, raySpread), transform.TransformPoint(0, rayHeight, -raySpread), raydius, transform.TransformDirection(Vector3.right), out hit, AttackAvoidDist + 2, AttackLayerMask) || Physics.Raycast(transform.TransformPoint(new Vector3(0, rayHeight, 0)), transform.TransformDirection(Vector3.right), AttackAvoidDist + 2, 8192)))
 		            {
 		                Avoiding = false;
 		                rotAngle = transform.rotation.eulerAngles;
@@ -699,7 +689,7 @@ public class MelochBrain : MonoBehaviour
 		            hit2 = default(RaycastHit);
 		            // Avoidance also ends as soon as the path to the player is open.
 		            // AttackAvoidRot is then re-armed for the next obstacle.
-		            if (!(Physics.SphereCast(transform.TransformPoint(0, 0.7f, 0), 0.25f, Player.position - transform.position, out hit2, Vector3.Distance(Player.position, transform.position), AlayerMask) || Physics.Linecast(transform.TransformPoint(new Vector3(0, 0.7f, 0)), Player.position, 8192)) || Vector3.Distance(transform.position, hit2.point) > Vector3.Distance(transform.position, Player.position))
+		            if (!(Physics.SphereCast(transform.TransformPoint(0, 0.7f, 0), 0.25f, Player.position - transform.position, out hit2, Vector3.Distance(Player.position, transform.position), AttackLayerMask) || Physics.Linecast(transform.TransformPoint(new Vector3(0, 0.7f, 0)), Player.position, 8192)) || Vector3.Distance(transform.position, hit2.point) > Vector3.Distance(transform.position, Player.position))
 		            {
 		                AttackAvoidRot = true;
 		                Avoiding = false;
