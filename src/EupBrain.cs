@@ -334,18 +334,18 @@ public class EupBrain : MonoBehaviour
 
     private void avoiding ()
     {
-        float speed;
+        float avoidSpeed;
 
         // Turning speed in degrees per second while avoiding; doubled while running.
-        speed = 35f;
+        avoidSpeed = 35f;
         if (this.Running) {
-            speed = 70f;
+            avoidSpeed = 70f;
         }
 
         if (this.avoidRight) {
-            this.transform.rotation = UnityEngine.Quaternion.Euler(this.transform.rotation.eulerAngles + new Vector3(0f, Time.deltaTime * speed, 0f));
+            this.transform.rotation = UnityEngine.Quaternion.Euler(this.transform.rotation.eulerAngles + new Vector3(0f, Time.deltaTime * avoidSpeed, 0f));
         } else {
-            this.transform.rotation = UnityEngine.Quaternion.Euler(this.transform.rotation.eulerAngles - new Vector3(0f, Time.deltaTime * speed, 0f));
+            this.transform.rotation = UnityEngine.Quaternion.Euler(this.transform.rotation.eulerAngles - new Vector3(0f, Time.deltaTime * avoidSpeed, 0f));
         }
     }
 

@@ -116,33 +116,33 @@ public class GoobaBrain : MonoBehaviour
 	public virtual void BeenHit(float damage)
 	{
 		//Last arrow shot
-		Transform[] br = ((Transform[])hitArrows[hitArrows.length-1]);
+		Transform[] hitArrow = ((Transform[])hitArrows[hitArrows.length-1]);
 		
 		//Remove the old effect
 		if(OnFire)
-		br[0].SendMessage ("noFire",SendMessageOptions.DontRequireReceiver);
+		hitArrow[0].SendMessage ("noFire",SendMessageOptions.DontRequireReceiver);
 		if(Poisoned)
-		br[0].SendMessage ("noPoison",SendMessageOptions.DontRequireReceiver);
+		hitArrow[0].SendMessage ("noPoison",SendMessageOptions.DontRequireReceiver);
 		
 		//Decide how much damage to deal if part given when hit
-		bool isM = false;
+		bool multiHitFound = false;
 		// hitArrows must hold at least one entry before this is called: the last one added is
 		// taken as the arrow that caused this hit, with [0] its point and [1] the part it struck.
-		int j = 0;
-		// j stops counting at the first matching name, so it ends as that part's index. With
-		// multiHit {"Leg","Arm"} and a hit on "Arm", j is 1; if multiHitPerc has only one entry,
-		// DefaultMultiHitPerc is used instead.
-		foreach(string u in multiHit)
+		int hitIndex = 0;
+		// hitIndex stops counting at the first matching name, so it ends as that part's index.
+		// With multiHit {"Leg","Arm"} and a hit on "Arm", hitIndex is 1; if multiHitPerc has only
+		// one entry, DefaultMultiHitPerc is used instead.
+		foreach(string part in multiHit)
 		{
-			if(u == br[1].name)
-			isM = true;
-			if(!isM)
-			j++;
+			if(part == hitArrow[1].name)
+			multiHitFound = true;
+			if(!multiHitFound)
+			hitIndex++;
 		}
-		if(isM)
+		if(multiHitFound)
 		{
-			if(multiHitPerc.Length > j)
-			damage *= multiHitPerc[j];
+			if(multiHitPerc.Length > hitIndex)
+			damage *= multiHitPerc[hitIndex];
 			else
 			damage *= DefaultMultiHitPerc;
 		}
@@ -150,7 +150,7 @@ public class GoobaBrain : MonoBehaviour
 		//Deal damage
 		HitPoints -= damage;
 		// A headshot sets HitPoints to zero after the scaled damage, whatever the percentage was.
-		if(br[1].name == headShot)
+		if(hitArrow[1].name == headShot)
 		HitPoints = 0;//Headshot
 
 		//Die or run away
@@ -240,14 +240,14 @@ public class GoobaBrain : MonoBehaviour
 	public virtual void Die()
 	{
 		//Arrows are stuck into the Gooba
-		foreach(Transform[] he in hitArrows)
+		foreach(Transform[] arrow in hitArrows)
 		{
 			//Move the hit arrows points so that they don't end up in the rag-doll
-			if(he[0])
+			if(arrow[0])
 			{
 				// Arrow points are unparented before Destroy(gameObject), or they would be
 				// destroyed along with the living Gooba.
-				he[0].parent = null;
+				arrow[0].parent = null;
 			}
 		}
 		//Comes from the particel rigs that are on the Gooba
@@ -270,21 +270,21 @@ public class GoobaBrain : MonoBehaviour
 			//Match the Rags to the Gooba's impact points
 			rags[d].transform.position = points[d].transform.position;
 			rags[d].transform.localRotation = points[d].transform.localRotation;
-			foreach(Transform[] he in hitArrows)
+			foreach(Transform[] arrow in hitArrows)
 			{
 				//Match Arrows to the Gooba Rag-doll(Instanced)
 				//Names must be exact "0_Hip" etc
-				if(he[1].name == rags[d].transform.name)
+				if(arrow[1].name == rags[d].transform.name)
 				{
 					//Set Arrow hit points (instanced) to the Rags
-					if(he[0])//Have not been destroyed
+					if(arrow[0])//Have not been destroyed
 					{
 						// Arrows are matched to rag parts by name, so an arrow only follows a part
 						// whose name matches exactly.
-						he[0].parent = rags[d].transform;
+						arrow[0].parent = rags[d].transform;
 						//Move hit arrows further into the Rag-doll with a push
-						if(rags[d].rigidbody && (object)he == hitArrows[hitArrows.length-1])
-						rags[d].rigidbody.AddForceAtPosition(endVelocity,he[0].position,ForceMode.VelocityChange);
+						if(rags[d].rigidbody && (object)arrow == hitArrows[hitArrows.length-1])
+						rags[d].rigidbody.AddForceAtPosition(endVelocity,arrow[0].position,ForceMode.VelocityChange);
 					}
 				}
 			}
@@ -331,12 +331,12 @@ public class GoobaBrain : MonoBehaviour
 	void avoiding()
 	{
 		// Turning rate in degrees per second while avoiding; running doubles it to 70.
-		float an = 35f;//Speed of avoiding
-		if(Running)an = 70f;
+		float avoidSpeed = 35f;//Speed of avoiding
+		if(Running)avoidSpeed = 70f;
 		if(avoidRight)//Avoid something to the left (Rotate right)
-		transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles + new Vector3(0,Time.deltaTime*an,0));
+		transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles + new Vector3(0,Time.deltaTime*avoidSpeed,0));
 		else//Vise versa
-		transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles - new Vector3(0,Time.deltaTime*an,0));
+		transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles - new Vector3(0,Time.deltaTime*avoidSpeed,0));
 	}
 	
 	public virtual void FixedUpdate ()
@@ -361,7 +361,7 @@ public class GoobaBrain : MonoBehaviour
 			}
 			
 			//The distance at which the Gooba is angried by the Player's movemnents
-			float nd = noticeDistance;
+			float currentNoticeDistance = noticeDistance;
 			
 			//Speed of movement
 			if(!Running)
@@ -380,7 +380,7 @@ public class GoobaBrain : MonoBehaviour
 				currentSpeedTme += Time.deltaTime * 2;
 				// The angry range is four times the notice range, e.g. 3 becomes 12, so a running
 				// Gooba keeps running while the Player stays within that range.
-				nd = noticeDistance * 4;//Angry distance
+				currentNoticeDistance = noticeDistance * 4;//Angry distance
 			}
 			
 			//Move the Gooba
@@ -389,7 +389,7 @@ public class GoobaBrain : MonoBehaviour
 			//Start standing?
 			walkingTme -= Time.deltaTime;//Counter
 			//If player is out of range and Gooba has been walking for long enough
-			if (walkingTme <= 0 && Vector3.Distance(Player.position, transform.position) >= nd)
+			if (walkingTme <= 0 && Vector3.Distance(Player.position, transform.position) >= currentNoticeDistance)
 			{
 				//Walk timer
 				if(Running)

@@ -105,36 +105,36 @@ public class MelochBrain : MonoBehaviour
 		// Each hit record is a pair: [0] is the arrow transform and [1] is the body part it
 		// struck. The hit being scored is always the last one added, so ArrowAdd must run before
 		// BeenHit. If no arrow has been recorded yet, indexing length - 1 throws.
-		var endArrows = (Transform[]) hitArrows[hitArrows.length - 1];
+		var hitArrow = (Transform[]) hitArrows[hitArrows.length - 1];
 		if (OnFire)
-		    endArrows[0].SendMessage("noFire", SendMessageOptions.DontRequireReceiver);
+		    hitArrow[0].SendMessage("noFire", SendMessageOptions.DontRequireReceiver);
 		if (Poisoned)
-		    endArrows[0].SendMessage("noPoison", SendMessageOptions.DontRequireReceiver);
-		var found = false;
-		var j = 0;
-		// j counts the entries before the first name that matches the struck part. It stops rising
-		// once found is set, so j indexes multiHitPerc for that part. For example, with multiHit
-		// {"Leg","Neck"} and a hit on "Neck", j is 1.
-		foreach (var multi in multiHit)
+		    hitArrow[0].SendMessage("noPoison", SendMessageOptions.DontRequireReceiver);
+		var multiHitFound = false;
+		var hitIndex = 0;
+		// hitIndex counts the entries before the first name that matches the struck part. It stops
+		// rising once multiHitFound is set, so hitIndex indexes multiHitPerc for that part. For
+		// example, with multiHit {"Leg","Neck"} and a hit on "Neck", hitIndex is 1.
+		foreach (var part in multiHit)
 		{
-		    if (multi == endArrows[1].name)
-		        found = true;
-		    if (!found)
-		        j++;
+		    if (part == hitArrow[1].name)
+		        multiHitFound = true;
+		    if (!multiHitFound)
+		        hitIndex++;
 		}
-		if (found)
+		if (multiHitFound)
 		{
 		    // multiHitPerc may be shorter than multiHit. Parts with no matching entry fall back to
 		    // DefaultMultiHitPerc, so 10 damage on such a part deals 5 when the default is 0.5.
-		    if (multiHitPerc.Length > j)
-		        damage = damage * multiHitPerc[j];
+		    if (multiHitPerc.Length > hitIndex)
+		        damage = damage * multiHitPerc[hitIndex];
 		    else
 		        damage = damage * DefaultMultiHitPerc;
 		}
 		HitPoints = HitPoints - damage;
 		// A headshot sets HitPoints to zero whatever the damage was, after the multiplier has been
 		// applied.
-		if (endArrows[1].name == headShot)
+		if (hitArrow[1].name == headShot)
 		    HitPoints = 0;
 		if (HitPoints <= 0 && !Dead)
 		    Die();

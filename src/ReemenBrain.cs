@@ -96,34 +96,34 @@ public class ReemenBrain : MonoBehaviour {
 		toxScript.Player = Player;
 		// The newest entry in hitArrows is this hit, because the arrow sends ArrowAdd before
 		// BeenHit; with no prior ArrowAdd this index is -1 and fails.
-		Transform[] current = hitArrows [hitArrows.length - 1] as Transform[];
+		Transform[] hitArrow = hitArrows [hitArrows.length - 1] as Transform[];
 
 		if (OnFire) {
-			current [0].SendMessage("noFire",SendMessageOptions.DontRequireReceiver);
+			hitArrow [0].SendMessage("noFire",SendMessageOptions.DontRequireReceiver);
 		}
 
 		if (Poisoned) {
-			current [0].SendMessage("noPoison",SendMessageOptions.DontRequireReceiver);
+			hitArrow [0].SendMessage("noPoison",SendMessageOptions.DontRequireReceiver);
 		}
 
-		bool hit = false;
-		int num = 0;
-		// num ends as the index of the first multiHit name matching the struck part, since
-		// counting stops once hit is set.
-		foreach (string curPart in multiHit) {
-			if (curPart == current[1].name) {hit = true;}
-			if (!hit) {num ++;}
+		bool multiHitFound = false;
+		int hitIndex = 0;
+		// hitIndex ends as the index of the first multiHit name matching the struck part, since
+		// counting stops once multiHitFound is set.
+		foreach (string part in multiHit) {
+			if (part == hitArrow[1].name) {multiHitFound = true;}
+			if (!multiHitFound) {hitIndex ++;}
 		}
-		if (hit) {
+		if (multiHitFound) {
 			// Parts listed in multiHit but past the end of multiHitPerc fall back to
 			// DefaultMultiHitPerc, e.g. 2 damage on such a part removes 1 point.
-			if (multiHitPerc.Length > num) {damage *= multiHitPerc[num];}
+			if (multiHitPerc.Length > hitIndex) {damage *= multiHitPerc[hitIndex];}
 			else {damage *= DefaultMultiHitPerc;}
 		}
 
 		HitPoints -= damage;
 		// A headshot kills regardless of HitPoints or multiplier.
-		if (current[1].name == headShot) {
+		if (hitArrow[1].name == headShot) {
 			HitPoints = 0;
 		}
 
@@ -205,23 +205,23 @@ public class ReemenBrain : MonoBehaviour {
 			}
 		}
 
-		DeadAnimal PlayerScript = newRag.GetComponent(typeof(DeadAnimal)) as DeadAnimal;
-		PlayerScript.Flames = Flames;
-		PlayerScript.FlameLamp = FlameLamp;
-		PlayerScript.PoisonSmoke = PoisonSmoke;
+		DeadAnimal deadAnimal = newRag.GetComponent(typeof(DeadAnimal)) as DeadAnimal;
+		deadAnimal.Flames = Flames;
+		deadAnimal.FlameLamp = FlameLamp;
+		deadAnimal.PoisonSmoke = PoisonSmoke;
 
 		// Status effects carry over only if their particles are still playing, with elapsed and
 		// maximum times kept.
-		PlayerScript.OnFire = Flames.particleSystem.isPlaying;
-		PlayerScript.Poisoned = PoisonSmoke.particleSystem.isPlaying;
-		PlayerScript.fireTme = fireTme;
-		PlayerScript.poisonTme = poisonTme;
-		PlayerScript.fireMax = fireMax;
-		PlayerScript.poisonMax = poisonMax;
-		PlayerScript.Player = Player;
+		deadAnimal.OnFire = Flames.particleSystem.isPlaying;
+		deadAnimal.Poisoned = PoisonSmoke.particleSystem.isPlaying;
+		deadAnimal.fireTme = fireTme;
+		deadAnimal.poisonTme = poisonTme;
+		deadAnimal.fireMax = fireMax;
+		deadAnimal.poisonMax = poisonMax;
+		deadAnimal.Player = Player;
 
-		Flames.parent = PlayerScript.rootBone;
-		PoisonSmoke.parent = PlayerScript.rootBone;
+		Flames.parent = deadAnimal.rootBone;
+		PoisonSmoke.parent = deadAnimal.rootBone;
 		Dead = true;
 		Destroy(gameObject);
 	}
@@ -239,15 +239,15 @@ public class ReemenBrain : MonoBehaviour {
 
 	void avoiding (){
 		// Avoidance turns at 35 degrees per second, doubled when running.
-		var rotEzOut = 35f;
+		var avoidSpeed = 35f;
 		if (Running) {
-			rotEzOut *= 2;
+			avoidSpeed *= 2;
 		}
 		if (avoidRight) {
-			transform.rotation = Quaternion.Euler (transform.rotation.eulerAngles + new Vector3(0,Time.deltaTime * rotEzOut,0));
+			transform.rotation = Quaternion.Euler (transform.rotation.eulerAngles + new Vector3(0,Time.deltaTime * avoidSpeed,0));
 		}
 		else {
-			transform.rotation = Quaternion.Euler (transform.rotation.eulerAngles - new Vector3(0,Time.deltaTime * rotEzOut,0));
+			transform.rotation = Quaternion.Euler (transform.rotation.eulerAngles - new Vector3(0,Time.deltaTime * avoidSpeed,0));
 		}
 	}
 
