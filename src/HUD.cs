@@ -93,13 +93,13 @@ public class HUD : MonoBehaviour
 		//Get MenuScript
 		TutScript = (Tutorial)transform.GetComponent(typeof(Tutorial));
 		// Hands this component to the sibling scripts so they can call back into the HUD.
-		TutScript.hud = (HUD)transform.GetComponent(typeof(HUD));
+		TutScript.hud = this;
 		menuScript = (MenuScript)transform.GetComponent(typeof(MenuScript));
-		menuScript.hud = (HUD)transform.GetComponent(typeof(HUD));
+		menuScript.hud = this;
 		
 		//Set Equip to link this to inventory
 		Equip = (PlayerEquipment)GameObject.FindWithTag("GameController").GetComponent(typeof(PlayerEquipment));
-		Equip.hud = (HUD)transform.GetComponent(typeof(HUD));
+		Equip.hud = this;
 		
 		
 		//Hunger
@@ -364,7 +364,7 @@ public class HUD : MonoBehaviour
 			GUI.color = NewColor2;
 			SCursor();
 			
-		}else if(!Equip.OpenContainer&&!RuntimeServices.EqualityOperator((object)SelectedItem,(object)new int[]{-1})){
+		}else if(!Equip.OpenContainer&&!RuntimeServices.EqualityOperator(SelectedItem,new int[]{-1})){
 			SelectedItem = new int[]{-1};
 		}
 		
@@ -421,7 +421,7 @@ public class HUD : MonoBehaviour
 	{	
 		// Picks the first entry with a positive amount, or {-1} if none has one. An empty list
 		// leaves the selection unchanged.
-		foreach(int[] ItemType in (UnityScript.Lang.Array)Equip.Contained)
+		foreach(int[] ItemType in Equip.Contained)
 		{
 			
 			if(ItemType[1]>0)
@@ -444,7 +444,7 @@ public class HUD : MonoBehaviour
 		//Container data
 		int index = 0;
 		
-		foreach(int i in (int[])Equip.Container.Types)
+		foreach(int i in Equip.Container.Types)
 		{
 			
 			if(i==itemType){
@@ -491,7 +491,7 @@ public class HUD : MonoBehaviour
 		
 		GUI.EndGroup();
 		float tmeRate = 0;
-		if(TakeScreenActive) tmeRate = 1.0f;;
+		if(TakeScreenActive) tmeRate = 1.0f;
 		
 		if(Time.time-TakeScreenStime<=containerFadeSpeed)
 		{
@@ -569,7 +569,7 @@ public class HUD : MonoBehaviour
 					if(SelectedItem[0]!=-1)
 					{
 						//Find jar space
-						int SelectedJar = Equip.FindJarType((string)Equip.TypeNames[SelectedItem[0]][0]);
+						int SelectedJar = Equip.FindJarType(Equip.TypeNames[SelectedItem[0]][0]);
 					
 						if(SelectedJar==-1){
 							//Acquire as item if there's capacity
@@ -578,8 +578,8 @@ public class HUD : MonoBehaviour
 								// Acquire All takes the whole stack only if it fits. Items that
 								// are not jars count against Capacity, and jar items count against
 								// the matching jar space.
-								Equip.Items[(int)SelectedItem[0]]+=SelectedItem[1];
-								Equip.AddMessage("+"+SelectedItem[1]+" "+Equip.TypeNames[(int)SelectedItem[0]][0],Time.time);
+								Equip.Items[SelectedItem[0]]+=SelectedItem[1];
+								Equip.AddMessage("+"+SelectedItem[1]+" "+Equip.TypeNames[SelectedItem[0]][0],Time.time);
 							
 								//Remove from container
 								RemoveFromContainer(SelectedItem[0],SelectedItem[1]);
@@ -598,7 +598,7 @@ public class HUD : MonoBehaviour
 							if(Equip.RemainingJarSpace(SelectedJar)>=SelectedItem[1])
 							{
 								Equip.FillJars(SelectedJar,SelectedItem[1]);
-								Equip.AddMessage("+"+SelectedItem[1]+" "+Equip.TypeNames[(int)SelectedItem[0]][0],Time.time);
+								Equip.AddMessage("+"+SelectedItem[1]+" "+Equip.TypeNames[SelectedItem[0]][0],Time.time);
 							
 								//Remove from container
 								RemoveFromContainer(SelectedItem[0],SelectedItem[1]);
@@ -639,16 +639,15 @@ public class HUD : MonoBehaviour
 		
 		
 		//Set color
-		float TmpAlpha2 = tmeRate;
 		Color NewColor3 = GUI.color;
-		NewColor3.a = TmpAlpha2;
+		NewColor3.a = tmeRate;
 		GUI.color = NewColor3;
 		
 		string itmType = string.Empty;
 		int itmJar = -1;
 		if(SelectedItem[0]!=-1){
-			itmType = (string)Equip.TypeNames[SelectedItem[0]][0];
-			itmJar = Equip.FindJarType((string)Equip.TypeNames[SelectedItem[0]][0]);
+			itmType = Equip.TypeNames[SelectedItem[0]][0];
+			itmJar = Equip.FindJarType(Equip.TypeNames[SelectedItem[0]][0]);
 		}
 		
 		if(itmJar==-1){
@@ -685,7 +684,7 @@ public class HUD : MonoBehaviour
 					if(Equip.CurrentLoad+Mathf.Floor(TakeScreenAmount)<=Equip.Capacity)
 					{
 						// Amounts are floored so the slider's float becomes a whole item count.
-						Equip.Items[(int)SelectedItem[0]]+=(int)Mathf.Floor(TakeScreenAmount);
+						Equip.Items[SelectedItem[0]]+=(int)Mathf.Floor(TakeScreenAmount);
 
 						Equip.AddMessage("+"+Mathf.Floor(TakeScreenAmount)+" "+itmType,Time.time);
 						
@@ -750,11 +749,11 @@ public class HUD : MonoBehaviour
 		// skipped, so it may scroll past the last shown row.
 		containerScrollPosition = GUI.BeginScrollView(new Rect(5,37,343,282), containerScrollPosition, new Rect(0, 0, 331, itemList.length*50), false, false);
 			int ct = 0;
-			foreach(int[] ItemType in (UnityScript.Lang.Array)itemList)
+			foreach(int[] ItemType in itemList)
 			{
 				if(ItemType[1]>0)
 				{
-					string itmLabel = (string)Equip.TypeNames[(int)ItemType[0]][0];
+					string itmLabel = Equip.TypeNames[ItemType[0]][0];
 				
 					//iRect item icon
 					HUDskin.button.alignment = TextAnchor.MiddleLeft;
@@ -787,8 +786,8 @@ public class HUD : MonoBehaviour
 		{
 			GUI.Label(new Rect(5,114,240,32),"Empty",HUDskin.customStyles[3]);
 		}else{
-			string itemName = (string)Equip.TypeNames[SelectedItem[0]][0];
-			string info = (string)Equip.TypeNames[SelectedItem[0]][1];
+			string itemName = Equip.TypeNames[SelectedItem[0]][0];
+			string info = Equip.TypeNames[SelectedItem[0]][1];
 		
 			GUI.DrawTexture(new Rect(5,5,64,64),Equip.ItemImages64[SelectedItem[0]],ScaleMode.StretchToFill,true,1.0f);
 		
