@@ -95,38 +95,38 @@ public void Update () {
 				}
 		
 			int ctr=-1;
-			int[] lowjarctr;
+			int[] lowestJar;
 			// Jars entries are {type, charges}. The lowest-charge jar of the type is used. At zero
 			// charges its type becomes 0 and JarAmounts[0] grows by one. Fire also spends Items[9]
 			// and CurrentLoad.
 			if(Equip.EquippedJar==2 && Equip.JarAmounts[2]>0 && Equip.Items[9]>0) 
 				{
 					ctr=Equip.returnLowestJarAmount(2);
-					lowjarctr=Equip.Jars[ctr] as int[];
+					lowestJar=Equip.Jars[ctr] as int[];
 		            tArrow.OnFire=true;
 					Equip.JarAmounts[2]=Equip.JarAmounts[2]-1; //JarCtrl
-					lowjarctr[1]=lowjarctr[1]-1;
+					lowestJar[1]=lowestJar[1]-1;
 					Equip.Items[9]=Equip.Items[9]-1; //Fire
-					if(lowjarctr[1]==0)
+					if(lowestJar[1]==0)
 						{
-							lowjarctr[0]=0;
+							lowestJar[0]=0;
 							Equip.JarAmounts[0]=Equip.JarAmounts[0]+1; //JarCtrl
 						}
-						Equip.Jars[ctr]=lowjarctr;
+						Equip.Jars[ctr]=lowestJar;
 					Equip.CurrentLoad=Equip.CurrentLoad-1;
 				}else if(Equip.EquippedJar==1 && Equip.JarAmounts[1]>0) 
 				{
 					ctr=Equip.returnLowestJarAmount(1);
-					lowjarctr=Equip.Jars[ctr] as int[];
+					lowestJar=Equip.Jars[ctr] as int[];
 					tArrow.Poison=true;
 					Equip.JarAmounts[1]=Equip.JarAmounts[1]-1; //JarCtrl
-					lowjarctr[1]=lowjarctr[1]-1;
-					if(lowjarctr[1]==0)
+					lowestJar[1]=lowestJar[1]-1;
+					if(lowestJar[1]==0)
 						{
-							lowjarctr[0]=0;
+							lowestJar[0]=0;
 							Equip.JarAmounts[0]=Equip.JarAmounts[0]+1; //JarCtrl
 						}
-						Equip.Jars[ctr]=lowjarctr;
+						Equip.Jars[ctr]=lowestJar;
 				}
 			
 	audio.clip=Woosh;
@@ -152,10 +152,8 @@ public void Update () {
 		if(SpArrow)
 		{
 			// The nocked arrow slides from local y 0 to -0.23 over the first second of the draw.
-			var IncLtime=Mathf.SmoothStep(0,-0.23f,Time.time-ClkTme);
-			Vector3 newLocTr;
-			newLocTr=SpArrow.localPosition;
-			newLocTr.y=IncLtime;
+			Vector3 newLocTr=SpArrow.localPosition;
+			newLocTr.y=Mathf.SmoothStep(0,-0.23f,Time.time-ClkTme);
 			SpArrow.localPosition=newLocTr;
 		}
 	}

@@ -50,7 +50,7 @@ public class Arrow : MonoBehaviour {
 	
 			// The order matters: ArrowAdd must arrive before BeenHit, which reads the last added
 			// arrow, and ArrowVel before any Die it triggers.
-			hitInfo.transform.SendMessageUpwards ("ArrowAdd",new Transform[]{newArrow, newArrow.parent.transform},SendMessageOptions.DontRequireReceiver);
+			hitInfo.transform.SendMessageUpwards ("ArrowAdd",new Transform[]{newArrow, newArrow.parent},SendMessageOptions.DontRequireReceiver);
 			hitInfo.transform.SendMessageUpwards ("ArrowVel", rigidbody.velocity,SendMessageOptions.DontRequireReceiver);
 			hitInfo.transform.SendMessageUpwards ("BeenHit", damage,SendMessageOptions.DontRequireReceiver);
 			

@@ -24,7 +24,7 @@ public void ResetMaxOnScreen(int newmax)
 	if(newmax>=MaxArrowsOnScreen)
 		{
 			// Growing copies every slot and continues at the first new one.
-			foreach(Transform ArraycT in ArrowsAlive)
+			foreach(Transform arrow in ArrowsAlive)
 				{
 					NewArrayAlive[ct]=ArrowsAlive[ct];
 		   		 	ct++;								

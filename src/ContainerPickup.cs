@@ -43,10 +43,10 @@ public void Start()
 }
 public int AmountCalc()
 {
-	int del=0;
+	int total=0;
 	foreach(int amt in Amounts)
-		del+=amt;
-	return del;
+		total+=amt;
+	return total;
 }
 /// <summary>
 /// Builds one {type, amount} pair per index.
@@ -54,11 +54,9 @@ public int AmountCalc()
 public UnityScript.Lang.Array createArray() {
      
         var MyArray = new UnityScript.Lang.Array();
-        int ct=0;     
         for(int ci=0; ci<Types.Length; ci++)
         		{
-            		MyArray.Add(new int[]{Types[ci],Amounts[ct]});
-            		ct++;
+            		MyArray.Add(new int[]{Types[ci],Amounts[ci]});
             	}
         
         return MyArray;     
@@ -70,7 +68,7 @@ public UnityScript.Lang.Array createArray() {
 /// </summary>
 public void Activated(PlayerEquipment Equip) {
 	
-	Equip.ContainerOpened(createArray(),(ContainerPickup)transform.GetComponent(typeof(ContainerPickup)));
+	Equip.ContainerOpened(createArray(),this);
 	Equip.ContainerStime = Time.time;
 	CurrentAmount=AmountCalc();
 }

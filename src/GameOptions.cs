@@ -188,7 +188,7 @@ public class GameOptions : UnityEngine.MonoBehaviour
         try {
             readData = new System.IO.StreamReader((UnityEngine.Application.dataPath + System.IO.Path.DirectorySeparatorChar) + fileName);
             if (readData != null) {
-                bool flag = false;
+                bool rewrite = false;
                 string line = readData.ReadLine();
                 if (line == Version) {
                     int show = UnityScript.Lang.UnityBuiltins.parseInt(readData.ReadLine());
@@ -216,13 +216,13 @@ public class GameOptions : UnityEngine.MonoBehaviour
                             PlayerKeys[i] = UnityScript.Lang.UnityBuiltins.parseInt(line2);
                         else {
                             PlayerKeys = new []{85, 67, 89, 70, 108, 6, 109, 72, 71, 97, 2, 49, 50, 51};
-                            flag = true;
+                            rewrite = true;
                             break;
                         }
                     }
-                } else flag = true;
+                } else rewrite = true;
                 readData.Close();
-                if (flag == true) WriteConfig(fileName);  
+                if (rewrite == true) WriteConfig(fileName);  
             }
         } catch(System.Exception) {
             if (readData != null) readData.Close();

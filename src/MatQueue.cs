@@ -4,10 +4,6 @@ using UnityEngine;
 [Serializable]
 public class MatQueue : MonoBehaviour
 {
-    public MatQueue ()
-    {
-    }
-
     public virtual void Start ()
     {
         // Render queue 2800 sits just below the transparent range, so this material draws after
