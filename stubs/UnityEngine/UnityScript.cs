@@ -15,30 +15,13 @@ namespace UnityScript.Lang
         public object this[int i] { get { return items[i]; } set { items[i] = value; } }
         public void Add(object value) { items.Add(value); }
         public void RemoveAt(int i) { items.RemoveAt(i); }
-        public IEnumerator GetEnumerator() { return new Cursor(items); }
-
-        internal class Cursor : IEnumerator
-        {
-            readonly List<object> list;
-            internal int index = -1;
-            public Cursor(List<object> list) { this.list = list; }
-            public object Current { get { return list[index]; } }
-            public bool MoveNext() { return ++index < list.Count; }
-            public void Reset() { index = -1; }
-            internal void Set(object v) { list[index] = v; }
-        }
+        public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
 
     public static class UnityBuiltins
     {
         public static int parseInt(string s) { return int.Parse(s, CultureInfo.InvariantCulture); }
         public static float parseFloat(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
-    }
-
-    public static class UnityRuntimeServices
-    {
-        public static IEnumerator GetEnumerator(object o) { return ((IEnumerable)o).GetEnumerator(); }
-        public static void Update(IEnumerator e, object value) { if (e is Array.Cursor c) c.Set(value); }
     }
 }
 
@@ -57,6 +40,5 @@ namespace Boo.Lang.Runtime
             return Equals(a, b);
         }
         public static float UnboxSingle(object o) { return Convert.ToSingle(o, CultureInfo.InvariantCulture); }
-        public static object Coerce(object o, Type type) { return type.IsInstanceOfType(o) ? o : Convert.ChangeType(o, type, CultureInfo.InvariantCulture); }
     }
 }
