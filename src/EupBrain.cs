@@ -9,14 +9,14 @@ using UnityEngine;
 [Serializable]
 public class EupBrain : MonoBehaviour
 {
-    public float WalkSpeed;
-    public float RunSpeed;
+    public float WalkSpeed = 1f;
+    public float RunSpeed = 3f;
     private float lastSpeed;
-    public float RotSpeed;
-    public float HitPoints;
-    public float noticeDistance;
-    public float[] noticeDistanceRandom;
-    public bool useRandomNoticeDist;
+    public float RotSpeed = 1f;
+    public float HitPoints = 1f;
+    public float noticeDistance = 3f;
+    public float[] noticeDistanceRandom = new float[] {3f, 6f};
+    public bool useRandomNoticeDist = true;
     public Transform Rag;
     private float currentSpeed;
     private float currentSpeedTme;
@@ -26,11 +26,11 @@ public class EupBrain : MonoBehaviour
     private bool Standing;
     private bool Running;
     private bool Avoiding;
-    private bool avoidRight;
-    public float avoidDist;
-    public float raySpread;
-    public float rayHeight;
-    public float raydius;
+    private bool avoidRight = true;
+    public float avoidDist = 6f;
+    public float raySpread = 0.65f;
+    public float rayHeight = 1.6f;
+    public float raydius = 0.5f;
     private float standingTme;
     private float walkingTme;
     private float rotatingTme;
@@ -45,7 +45,7 @@ public class EupBrain : MonoBehaviour
     private UnityScript.Lang.Array hitArrows = new UnityScript.Lang.Array();
     public string[] multiHit;
     public float[] multiHitPerc;
-    public float DefaultMultiHitPerc;
+    public float DefaultMultiHitPerc = 0.5f;
     public string headShot;
     /// <summary>
     /// Bitmask of physics layers tested by the obstacle capsule cast and the side rays.
@@ -72,26 +72,6 @@ public class EupBrain : MonoBehaviour
     public Transform Flames;
     public Light FlameLamp;
     public Transform PoisonSmoke;
-
-    public EupBrain ()
-    {
-        this.WalkSpeed = 1f;
-        this.RunSpeed = 3f;
-        this.RotSpeed = 1f;
-        this.HitPoints = 1f;
-        this.noticeDistance = 3f;
-        this.noticeDistanceRandom = new float[2] {
-                3f,
-                6f
-            };
-        this.useRandomNoticeDist = true;
-        this.avoidRight = true;
-        this.avoidDist = 6f;
-        this.raySpread = 0.65f;
-        this.rayHeight = 1.6f;
-        this.raydius = 0.5f;
-        this.DefaultMultiHitPerc = 0.5f;
-    }
 
     public virtual void Start ()
     {
