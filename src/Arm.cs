@@ -94,15 +94,15 @@ public void Update () {
 					hud.TutScript.Stme=Time.time;
 				}
 		
-			int ctr=-1;
+			int jarIndex=-1;
 			int[] lowestJar;
 			// Jars entries are {type, charges}. The lowest-charge jar of the type is used. At zero
 			// charges its type becomes 0 and JarAmounts[0] grows by one. Fire also spends Items[9]
 			// and CurrentLoad.
 			if(Equip.EquippedJar==2 && Equip.JarAmounts[2]>0 && Equip.Items[9]>0) 
 				{
-					ctr=Equip.returnLowestJarAmount(2);
-					lowestJar=Equip.Jars[ctr] as int[];
+					jarIndex=Equip.returnLowestJarAmount(2);
+					lowestJar=Equip.Jars[jarIndex] as int[];
 		            tArrow.OnFire=true;
 					Equip.JarAmounts[2]=Equip.JarAmounts[2]-1; //JarCtrl
 					lowestJar[1]=lowestJar[1]-1;
@@ -112,12 +112,12 @@ public void Update () {
 							lowestJar[0]=0;
 							Equip.JarAmounts[0]=Equip.JarAmounts[0]+1; //JarCtrl
 						}
-						Equip.Jars[ctr]=lowestJar;
+						Equip.Jars[jarIndex]=lowestJar;
 					Equip.CurrentLoad=Equip.CurrentLoad-1;
 				}else if(Equip.EquippedJar==1 && Equip.JarAmounts[1]>0) 
 				{
-					ctr=Equip.returnLowestJarAmount(1);
-					lowestJar=Equip.Jars[ctr] as int[];
+					jarIndex=Equip.returnLowestJarAmount(1);
+					lowestJar=Equip.Jars[jarIndex] as int[];
 					tArrow.Poison=true;
 					Equip.JarAmounts[1]=Equip.JarAmounts[1]-1; //JarCtrl
 					lowestJar[1]=lowestJar[1]-1;
@@ -126,7 +126,7 @@ public void Update () {
 							lowestJar[0]=0;
 							Equip.JarAmounts[0]=Equip.JarAmounts[0]+1; //JarCtrl
 						}
-						Equip.Jars[ctr]=lowestJar;
+						Equip.Jars[jarIndex]=lowestJar;
 				}
 			
 	audio.clip=Woosh;

@@ -899,7 +899,7 @@ public class MenuScript : UnityEngine.MonoBehaviour
                     int k = 0;
                     UnityEngine.GUILayout.BeginHorizontal();
                     UnityEngine.GUILayout.BeginVertical();
-                    foreach (int l in this.PlayerKeys)
+                    foreach (int boundKey in this.PlayerKeys)
                     {
                         UnityEngine.GUILayout.BeginHorizontal();
                         UnityEngine.GUILayout.FlexibleSpace();
@@ -911,14 +911,14 @@ public class MenuScript : UnityEngine.MonoBehaviour
                         {
                             if (this.ActiveControl < 0)
                             {
-                                if (UnityEngine.GUILayout.Button(this.keyStrings[l], this.menuSkin.customStyles[0], UnityEngine.GUILayout.MinWidth(128)))
+                                if (UnityEngine.GUILayout.Button(this.keyStrings[boundKey], this.menuSkin.customStyles[0], UnityEngine.GUILayout.MinWidth(128)))
                                     this.ActiveControl = k;
                             }
                             else
                                 UnityEngine.GUILayout.Box(string.Empty, this.hud.HUDskin.customStyles[4], UnityEngine.GUILayout.MinWidth(128));
                         }
                         else
-                            UnityEngine.GUILayout.Label(this.keyStrings[l], this.menuSkin.customStyles[0], UnityEngine.GUILayout.MinWidth(128));
+                            UnityEngine.GUILayout.Label(this.keyStrings[boundKey], this.menuSkin.customStyles[0], UnityEngine.GUILayout.MinWidth(128));
                         UnityEngine.GUILayout.FlexibleSpace();
                         UnityEngine.GUILayout.EndHorizontal();
                         // Splits page 1 into two columns: rows 0–5 in the first and 6–8 in the
@@ -1002,33 +1002,33 @@ public class MenuScript : UnityEngine.MonoBehaviour
             // pressed, so Escape doubles as "no key yet" and can never be bound.
             if (this.ActiveControl >= 0)
             {
-                UnityEngine.KeyCode temp = this.SearchKey();
-                if (temp != UnityEngine.KeyCode.Escape)
+                UnityEngine.KeyCode pressed = this.SearchKey();
+                if (pressed != UnityEngine.KeyCode.Escape)
                 {
                     // The keyCodes index is what PlayerKeys stores. keyCodes and keyStrings must
                     // stay the same length and order, or the labels drawn from
                     // keyStrings[PlayerKeys[i]] go wrong or run out of range.
-                    int tempInt = this.SearchKeyCode(temp);
-                    int m = 0;
-                    // A key already used by another action is rejected by setting tempInt to
+                    int keyIndex = this.SearchKeyCode(pressed);
+                    int row = 0;
+                    // A key already used by another action is rejected by setting keyIndex to
                     // -1. The capture then stays open until an unused key is pressed.
-                    // Re-pressing the row's own current key is allowed, because m equals
+                    // Re-pressing the row's own current key is allowed, because row equals
                     // ActiveControl.
-                    foreach (int l in this.PlayerKeys)
+                    foreach (int boundKey in this.PlayerKeys)
                     {
-                        if (l == tempInt && m != this.ActiveControl)
+                        if (boundKey == keyIndex && row != this.ActiveControl)
                         {
-                            tempInt = -1;
+                            keyIndex = -1;
                             break;
                         }
-                        m++;
+                        row++;
                     }
-                    if (tempInt >= 0)
+                    if (keyIndex >= 0)
                     {
                         // Binding closes only on success. While ActiveControl is set, the Save,
                         // Cancel and Default buttons are drawn as labels, so the capture cannot be
                         // left half done.
-                        this.PlayerKeys[this.ActiveControl] = tempInt;
+                        this.PlayerKeys[this.ActiveControl] = keyIndex;
                         this.ActiveControl = -1;
                     }
                 }
